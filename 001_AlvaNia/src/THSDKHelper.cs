@@ -1,0 +1,144 @@
+using UnityEngine;
+#if UNITY_5_0 || UNITY_3_5
+#endif
+public class THSDKHelper :AndriodSDKParent
+{
+
+    protected override void Start()
+    {
+        base.Start();
+    }
+
+
+    public override void ShowLoginView()
+    {
+    }
+
+    public override void LogOutCallback()
+    {
+    }
+    public override bool KeyDown(KeyCode key)
+    {
+		object[] ret = LuaClientMTJ.CallLuaFunction("UIHelper.KeyDown", (int)key);
+		if(ret!=null && ret.Length>0)
+		{
+			if((bool)ret[0]){
+				return true;
+			}
+		}
+		return false;
+    }
+    public override void LoginOut()
+    {
+		Debug.Log("-------LoginOut");
+        javaObject.Call("logout");
+    }
+
+    public override void AutoLogin()
+    {
+		Debug.Log("-------AutoLogin");
+        javaObject.Call("login");
+    }
+
+    public override string GetSDKVersionCode()
+	{
+		
+		return javaObject.Call<string>("GetSDKVersionCode");
+	}
+
+	public override string GetSDKToken()
+	{
+		return javaObject.Call<string>("GetSDKToken");
+	}
+
+    public override int GetUserId()
+    {
+		Debug.Log("-------GetUserId");
+         return javaObject.Call<int>("GetUserId");
+    }
+
+    public override string GetUserName()
+    {
+        return javaObject.Call<string>("GetUserName");
+    }
+    
+	public override string GetOpenId()
+    {
+        return javaObject.Call<string>("GetOpenId");
+    }
+	
+	public override string GetAreaId()
+    {
+        return javaObject.Call<string>("GetAreaId");
+    }
+    public override string GetSdkSign()
+    {
+        return javaObject.Call<string>("GetSdkSign");
+    }
+
+    public override int GetTpUid()
+    {
+        return javaObject.Call<int>("GetTpUid");
+    }
+
+    public override int GetWifiStrength()
+    {
+        return javaObject.Call<int>("GetWifiStrength");
+    }
+
+    public override int GetElectricityStrength()
+    {
+        return javaObject.Call<int>("GetElectricityStrength");
+    }
+    public override int IsSupportSwitchLogin()
+	{
+        return  javaObject.Call<int>("IsSupportSwitchLogin");
+	}
+	
+	public override void SubmitExtraData(string data, int type)
+	{
+        javaObject.Call("SubmitExtraData",data,type);
+	}
+
+	public override void Pay(string payData)
+	{
+       javaObject.Call("Pay",payData);
+	}
+
+	
+	public override void SwitchAccount()
+	{
+		Debug.Log(" switchaccount");
+		javaObject.Call("switchLogin");
+	}
+	
+	public override bool hasSystemFeature(string str)
+	{
+		return javaObject.Call<bool>("hasSystemFeature",str); 
+	}
+	
+	
+	public override void SetUserConfig(string mAreaId, string mAreaName, string mRoleId, string mRoleName) {
+		Debug.Log("SetUserConfig");
+		javaObject.Call("SetUserConfig",mAreaId,mAreaName,mRoleId,mRoleName);
+	}
+	
+    public override string callStringMethod(string className,string methodName,string json)
+	{
+		return javaObject.Call<string>("callStringMethod",className,methodName,json); 
+	}
+    public override string GetPackageVersion() 
+	{
+		return javaObject.Call<string>("GetPackageVersion"); 
+	}
+	public override string GetPackageInfoByKey(string key) 
+	{
+		return javaObject.Call<string>("GetPackageInfoByKey",key); 
+	}
+	
+	public override void OpenStore(string url)
+	{
+		javaObject.Call("OpenStore",url);
+	}
+
+}
