@@ -6,7 +6,7 @@
 //     "children": [ { "name": "Child", ... } ] }
 // A field value is a number, bool, string, an array (vectors and colors, or the items of an array or List field),
 // an object (the fields of a serializable class) or a reference by path inside the prefab: "@" is the root,
-// "@Child/Sub" a GameObject, "@Child/Sub:TypeName" a component on it. Fields and settable properties, public or not.
+// "@Child/Sub" a GameObject (or the component of the field's type), "@Child/Sub:TypeName" a component on it. Fields and settable properties, public or not.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -82,7 +82,7 @@ namespace UnityEngine
             if (v.ValueKind == JsonValueKind.String && v.GetString().StartsWith("@") && set != null)
             {
                 string path = v.GetString().Substring(1);
-                links.Add(root => set(Resolve(root, path)));
+                links.Add(root => set(Resolve(root, path, type)));
                 return null;
             }
             if (type == typeof(string)) return v.GetString();
@@ -119,15 +119,15 @@ namespace UnityEngine
             throw new FormatException("prefab: cannot read " + v + " as " + type.Name);
         }
 
-        static Object Resolve(GameObject root, string path)
+        static Object Resolve(GameObject root, string path, Type type)
         {
             string typeName = null;
             int colon = path.IndexOf(':');
             if (colon >= 0) { typeName = path.Substring(colon + 1); path = path.Substring(0, colon); }
             Transform t = path.Length == 0 ? root.transform : root.transform.Find(path);
             if (t == null) throw new FormatException("prefab: no object " + path);
-            if (typeName == null) return t.gameObject;
-            Component c = t.gameObject.GetComponent(FindType(typeName));
+            if (typeName == null && !typeof(Component).IsAssignableFrom(type)) return t.gameObject;
+            Component c = t.gameObject.GetComponent(typeName == null ? type : FindType(typeName));
             if (c == null) throw new FormatException("prefab: no " + typeName + " on " + path);
             return c;
         }

@@ -1,0 +1,36 @@
+// Stand-in for ToLua's LuaFileUtils: reads Lua sources from <Application.dataPath>/Resources/Lua (module dots are folders).
+using System.IO;
+using UnityEngine;
+
+namespace LuaInterface
+{
+    public class LuaFileUtils
+    {
+        protected static LuaFileUtils instance = null;
+
+        // The loader that DoFile and require read through; a subclass that sets instance replaces it.
+        public static LuaFileUtils Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new LuaFileUtils();
+                }
+                return instance;
+            }
+            protected set
+            {
+                instance = value;
+            }
+        }
+
+        // fileName is "Common/Global.lua", "Common/Global" or "Common.Global"; null when there is no such file.
+        public virtual byte[] ReadFile(string fileName)
+        {
+            string name = fileName.EndsWith(".lua") ? fileName.Substring(0, fileName.Length - 4) : fileName;
+            string path = Path.Combine(Application.dataPath, "Resources", "Lua", name.Replace('.', '/') + ".lua");
+            return File.Exists(path) ? File.ReadAllBytes(path) : null;
+        }
+    }
+}
