@@ -1,4 +1,3 @@
-using Core.Debugger;
 using Core.Utilities;
 using LuaInterface;
 using System;

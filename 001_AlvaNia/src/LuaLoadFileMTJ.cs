@@ -1,4 +1,3 @@
-using Core.Debugger;
 using Core.Utilities;
 
 using UnityEngine;

@@ -1,6 +1,6 @@
 using AlvaNia;
 using Core;
-using Utils;
+using TcpGameClient = AlvaNia.Net.TcpGameClientEx;
 using UnityEngine;
 using JsonFx.Json;
 using AlvaNia.Net;

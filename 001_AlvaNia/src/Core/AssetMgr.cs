@@ -448,7 +448,7 @@ namespace Core
 			}
 		}
 
-		public void UnLoadAsset (string path, bool full, int num = 1)
+		public void UnLoadAsset (string path, bool full = false, int num = 1)
 		{
             if(string.IsNullOrEmpty(path))
             {

@@ -3,7 +3,7 @@ using LitJson;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using Debugger = Logger;
+using Debugger = AlvaNia.Utils.Logger;
 using System;
 using Object = UnityEngine.Object;
  

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using I2.Loc;
 using UnityEngine.UI;
-using Core.Common;
-using MyUI.Third.CameraShake;
+using AsynPhalanx = LuaAsynPhalanx;
 
 
 namespace Core.Utilities
