@@ -36,7 +36,7 @@ namespace UnityEngine
 
     /// <summary>
     /// A material: its shader and the named properties set on it. HasProperty answers for the
-    /// properties this material holds (color is "_Color", mainTexture and its offset/scale "_MainTex").
+    /// properties this material holds (color is "_Color", mainTexture and its offset "_MainTex").
     /// </summary>
     public class Material : Object
     {
@@ -78,7 +78,6 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public bool HasProperty(string propertyName) { return _props.ContainsKey(propertyName); }
 
@@ -110,7 +109,7 @@ namespace UnityEngine
         public void SetTexture(string propertyName, Texture value) { Set(propertyName, value); }
         public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 
-        // A texture's offset and scale are kept as "<name>_ST" (scale in x,y, offset in z,w), as Unity's shaders see them.
+        // A texture's offset (and scale) are kept as "<name>_ST" (scale in x,y, offset in z,w), as Unity's shaders see them.
         public void SetTextureOffset(string propertyName, Vector2 offset)
         {
             Vector4 st = Get(propertyName + "_ST", new Vector4(1f, 1f, 0f, 0f));
@@ -122,18 +121,6 @@ namespace UnityEngine
             Vector4 st = Get(propertyName + "_ST", new Vector4(1f, 1f, 0f, 0f));
             return new Vector2(st.z, st.w);
         }
-        public void SetTextureScale(string propertyName, Vector2 scale)
-        {
-            Vector4 st = Get(propertyName + "_ST", new Vector4(1f, 1f, 0f, 0f));
-            Set(propertyName + "_ST", new Vector4(scale.x, scale.y, st.z, st.w));
-            if (!HasProperty(propertyName)) Set(propertyName, null);
-        }
-        public Vector2 GetTextureScale(string propertyName)
-        {
-            Vector4 st = Get(propertyName + "_ST", new Vector4(1f, 1f, 0f, 0f));
-            return new Vector2(st.x, st.y);
-        }
-
         public void EnableKeyword(string keyword)
         {
             if (Array.IndexOf(shaderKeywords, keyword) < 0)
