@@ -6,7 +6,11 @@ using System.Collections.Generic;
 using JsonFx.Json;
 
 /// <summary>
-/// Version manager.
+/// Version manager. The version file (_VERSION_FILE_NAME under the platform's webUrl) is VersionConfig as JSON:
+/// {"version":"1.0.2","language":"cn","os":"and","other":[{"key":"k","value":"v"}]}. The config file
+/// (_CONFIG_FILE_NAME there, packaged as Resources/MAIN/config, cached as _LOCAL_CACHE_CONFIG under the cache
+/// path) is VersionBundleConfig as JSON: {"version":"1.0.2","bundles":[{"id":"ui","url":"http://...","level":0,
+/// "crc":0,"size":1000,"isEncrypted":false}]}.
 /// </summary>
 public class VersionManager : IVersionManager
 {
@@ -68,7 +72,7 @@ public class VersionManager : IVersionManager
 	
 	private IEnumerator _LoadVersion (Action onComplete, Action onError)
 	{
-		string url = string.Empty ;
+		string url = GameConfig.instance.webUrl + "/" + _VERSION_FILE_NAME;
 
 		WWW loader = new WWW (url);
 		yield return loader;
@@ -130,7 +134,7 @@ public class VersionManager : IVersionManager
 	
 	private IEnumerator _LoadConfig (Action onComplete, Action onError)
 	{
-		string url = string.Empty;
+		string url = GameConfig.instance.webUrl + "/" + _CONFIG_FILE_NAME;
 
 		WWW loader = new WWW (url);
 		yield return loader;
