@@ -39,9 +39,9 @@ public class IOStream
     {
         bool value = false;
         byte[] bytes = BitConverter.GetBytes(value);
-        // Reads only when the file is longer than the value. Otherwise the default is returned and
-        // nothing is consumed.
-        if (this.fileStream.Length > bytes.Length)
+        // Reads only when the file is at least as long as the value. Otherwise the default is returned
+        // and nothing is consumed.
+        if (this.fileStream.Length >= bytes.Length)
         {
             this.fileStream.Read(bytes, 0, bytes.Length);
             value = BitConverter.ToBoolean(bytes, 0);
@@ -53,7 +53,7 @@ public class IOStream
         int value = 0;
         byte[] bytes = BitConverter.GetBytes(value);
 
-        if (this.fileStream.Length > bytes.Length)
+        if (this.fileStream.Length >= bytes.Length)
         {
             this.fileStream.Read(bytes, 0, bytes.Length);
             value = BitConverter.ToInt32(bytes, 0);
@@ -65,7 +65,7 @@ public class IOStream
     {
         float value = 0;
         byte[] bytes = BitConverter.GetBytes(value);
-        if (this.fileStream.Length > bytes.Length)
+        if (this.fileStream.Length >= bytes.Length)
         {
             this.fileStream.Read(bytes, 0, bytes.Length);
             value = BitConverter.ToSingle(bytes, 0);
