@@ -3,6 +3,10 @@ using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
+/// <summary>
+/// The forbidden-word list, downloaded as text: one entry a line (LF or CRLF); the text after a line's first comma
+/// is a regular expression, the text before it is not read, a line without a comma is skipped. Example: "1,fu+ck\r\n2,^gm".
+/// </summary>
 public class ForbidString : Tick
 {
     private Regex[] forbidArray;
