@@ -9,6 +9,9 @@ namespace AlvaNia.Net
     /// A frame is the layout TcpGameClientEx.TransBytes writes: a 4-byte length counting the
     /// rest of the frame, the 4-byte cmd, the 4-byte stamp (all big-endian), one byte, then the
     /// body. Received bodies are handed on as they arrive.
+    /// Body encryption (sent bodies only; Encrypt is its own inverse): a 32-bit key starts as
+    /// (uint)cmd * 2654435761 XOR (uint)stamp; for each body byte in turn the key steps to
+    /// key * 1103515245 + 12345 (mod 2^32) and the byte is XORed with bits 16..23 of the key.
     /// </summary>
     public class TcpBuffer
     {
@@ -90,7 +93,12 @@ namespace AlvaNia.Net
         /// </summary>
         public static void Encrypt(int cmd, int stamp, int len, byte[] body)
         {
-            throw new NotImplementedException("JOBS 6: TcpBuffer body encryption (network)");
+            uint key = (uint)cmd * 2654435761u ^ (uint)stamp;
+            for (int i = 0; i < len; i++)
+            {
+                key = key * 1103515245u + 12345u;
+                body[i] ^= (byte)(key >> 16);
+            }
         }
     }
 }
