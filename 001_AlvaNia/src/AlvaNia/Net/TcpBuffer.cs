@@ -47,8 +47,9 @@ namespace AlvaNia.Net
             int available = socket.Available;
             if (available == 0)
             {
-                // Readable with nothing to read means the other side closed the link.
-                if (socket.Poll(0, SelectMode.SelectRead))
+                // Readable with still nothing to read (bytes may land between the two checks) means the
+                // other side closed the link.
+                if (socket.Poll(0, SelectMode.SelectRead) && socket.Available == 0)
                 {
                     throw new SocketException((int)SocketError.ConnectionReset);
                 }
