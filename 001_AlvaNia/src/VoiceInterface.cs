@@ -161,6 +161,7 @@ public class VoiceInterface : Tick
         if (isAdd)
             return;
         isAdd = true;
+        TickManager.GetIns().Register(this);
         m_voiceengine.OnApplyMessageKeyComplete += delegate(gcloud_voice.IGCloudVoice.GCloudVoiceCompleteCode code)
         {
             if (code == gcloud_voice.IGCloudVoice.GCloudVoiceCompleteCode.GV_ON_MESSAGE_KEY_APPLIED_SUCC)
