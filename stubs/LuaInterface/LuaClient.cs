@@ -33,9 +33,10 @@ namespace LuaInterface
         {
         }
 
-        // No script here uses cjson, so there is no cjson module to open.
+        // The cjson module (the CJson stand-in), for require "cjson".
         protected void OpenCJson()
         {
+            luaState.OpenCJson();
         }
 
         protected virtual void Bind()

@@ -133,6 +133,10 @@ function H.getpath(name)
     return t
 end
 
+function H.opencjson(encode, decode, getnull)
+    package.loaded.cjson = { encode = wrap(encode), decode = wrap(decode), null = check(getnull()) }
+end
+
 H.objmeta = { __gc = gc, __tostring = objtostring }
 H.ubox = setmetatable({}, { __mode = 'v' })
 H.traceback = debug.traceback
@@ -529,6 +533,15 @@ return H
             lock (sync)
             {
                 CallHelper("regvar", 0, name, get, set);
+            }
+        }
+
+        // Puts the cjson module (CJson) in package.loaded, for require "cjson".
+        internal void OpenCJson()
+        {
+            lock (sync)
+            {
+                CallHelper("opencjson", 0, CJson.encode, CJson.decode, CJson.getNull);
             }
         }
 
