@@ -7,6 +7,9 @@ namespace LuaInterface
     public class LuaFileUtils
     {
         protected static LuaFileUtils instance = null;
+        // The plain reader, used while no subclass has set instance; kept apart so that a loader that a client
+        // creates later (LuaLoadFileMTJ.Instance creates one only while instance is null) still takes over.
+        static LuaFileUtils plain = null;
 
         // The loader that DoFile and require read through; a subclass that sets instance replaces it.
         public static LuaFileUtils Instance
@@ -15,7 +18,7 @@ namespace LuaInterface
             {
                 if (instance == null)
                 {
-                    instance = new LuaFileUtils();
+                    return plain ?? (plain = new LuaFileUtils());
                 }
                 return instance;
             }
