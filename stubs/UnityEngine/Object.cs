@@ -284,9 +284,10 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (_destroyed) return;
-            foreach (Transform child in _transform._children.ToArray()) child.gameObject.DestroyNow();
             bool wasActive = activeInHierarchy;
+            // As in Unity, an object's OnDestroy runs before its children's, so it still reaches them.
             for (int i = _components.Count - 1; i >= 0; i--) LifeCycle.Destroying(_components[i], wasActive);
+            foreach (Transform child in _transform._children.ToArray()) child.gameObject.DestroyNow();
             foreach (Component c in _components) c.MarkDestroyed();
             if (_transform.parent != null) _transform.parent._children.Remove(_transform);
             base.DestroyNow();
