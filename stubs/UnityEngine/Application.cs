@@ -68,7 +68,29 @@ namespace UnityEngine
         static AsyncOperation LoadAsync(Action load)
         {
             isLoadingLevel = true;
-            return AsyncOperation.NextFrame(() => { load(); isLoadingLevel = false; });
+            GameObject host = new GameObject("LevelLoad");
+            host.hideFlags = HideFlags.HideAndDontSave;
+            Object.DontDestroyOnLoad(host);
+            LevelLoad level = host.AddComponent<LevelLoad>();
+            level.load = load;
+            return level.op;
+        }
+
+        // A level loads over frames: progress climbs by 0.3 a frame up to 0.9, where it waits while
+        // allowSceneActivation is false, as Unity's does.
+        class LevelLoad : MonoBehaviour
+        {
+            internal AsyncOperation op = new AsyncOperation();
+            internal Action load;
+            void Update()
+            {
+                if (op.progress < 0.9f) { op.progress = Mathf.Min(0.9f, op.progress + 0.3f); return; }
+                if (!op.allowSceneActivation) return;
+                load();
+                isLoadingLevel = false;
+                op.isDone = true;
+                Destroy(gameObject);
+            }
         }
     }
 

@@ -1,4 +1,6 @@
-// The game's switchable obstacles of a map, built from its obstacle file (format: JOBS 8).
+// The game's switchable obstacles of a map, built from its obstacle file: UTF-8 text, one line per
+// obstacle, "id row,col row,col ..." naming the grid cells it covers. Init leaves the cells as the terrain
+// file gives them; ChangeObstacleState then opens (blocks) or closes (frees) them.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +12,19 @@ namespace AlvaNia.Scene {
         public Dictionary<int, ObstacleInfo> infos = new Dictionary<int, ObstacleInfo>();
 
         public MapObstacle Init(Grid grid, byte[] data) {
-            throw new NotImplementedException("JOBS 8: obstacle file format (map)");
+            foreach (string line in Grid.ReadLines(data)) {
+                string[] parts = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                ObstacleInfo info = new ObstacleInfo();
+                for (int i = 1; i < parts.Length; i++) {
+                    string[] cell = parts[i].Split(',');
+                    GridNode node = grid.getNodeBy(int.Parse(cell[0]), int.Parse(cell[1]));
+                    if (node != null) {
+                        info.obstacles.Add(node);
+                    }
+                }
+                infos[int.Parse(parts[0])] = info;
+            }
+            return this;
         }
 
         /// <summary>

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using AlvaNia.Scene;
+using UnityEngine;
+using Xunit;
+
+// Jobs 7 and 8: the map of Resources/Terrains/1001 (a wall across row 2 with a gap at columns 6 and 7,
+// which obstacle 1 covers) and the scene change.
+public class MapTests : IDisposable
+{
+    readonly string _persistent = Path.Combine(Path.GetTempPath(), "alvania-map-" + Guid.NewGuid().ToString("N"));
+    readonly MapTerrain _terrain = MapTerrain.GetInstance();
+    static readonly Vector3 RowZero = new Vector3(0.5f, 0, 0.5f);
+    static readonly Vector3 BehindWall = new Vector3(0.5f, 0, 4.5f);
+
+    public MapTests()
+    {
+        PlayerLoop.Reset();
+        Player.Setup(Player.FindDataFolder(), _persistent, RuntimePlatform.LinuxPlayer);
+        Core.VersionMgr.instance.InitAppSplitLoaded();
+        SceneManager.GetIns().curMapSceneId = "1001";
+        _terrain.InitTerrain("1001");
+        _terrain.InitObstacle();
+        _terrain.InitSafetyArea();
+    }
+
+    public void Dispose()
+    {
+        PlayerLoop.Reset();
+        if (Directory.Exists(_persistent)) Directory.Delete(_persistent, true);
+    }
+
+    [Fact]
+    public void FindPathGoesThroughTheGapUntilTheObstacleOpens()
+    {
+        string path = _terrain.FindPath(RowZero, BehindWall);
+        string[] numbers = path.Split(',');
+        Assert.Equal(0, numbers.Length % 3);
+        Assert.Equal("50,0,450", string.Join(",", numbers, numbers.Length - 3, 3));
+        Assert.Contains("650,0,250", path);
+
+        _terrain.ChangeObstacleState(1, true);
+        Assert.Equal("", _terrain.FindPath(RowZero, BehindWall));
+        Assert.False(_terrain.IsWalkable(new Vector3(6.5f, 0, 2.5f)));
+        _terrain.ChangeObstacleState(1, false);
+        Assert.Equal(path, _terrain.FindPath(RowZero, BehindWall));
+    }
+
+    [Fact]
+    public void FindPathSnapsABlockedEndAndSkipsTheSameCellAndAStraightLine()
+    {
+        Assert.Equal("50,0,150", _terrain.FindPath(RowZero, new Vector3(0.5f, 0, 2.2f)));
+        Assert.Equal("", _terrain.FindPath(RowZero, new Vector3(0.9f, 0, 0.1f)));
+        Assert.Equal("750,0,150", _terrain.FindPath(RowZero, new Vector3(7.5f, 0, 1.5f)));
+    }
+
+    [Fact]
+    public void AreasSafetyAndWalkQueriesFollowTheCells()
+    {
+        Assert.Equal(1, _terrain.GetPointAreaId(RowZero));
+        Assert.Equal(2, _terrain.GetPointAreaId(BehindWall));
+        Assert.Equal(0, _terrain.GetPointAreaId(new Vector3(-1, 0, 0)));
+        Assert.True(_terrain.IsInSafetyArea(RowZero));
+        Assert.False(_terrain.IsInSafetyArea(BehindWall));
+
+        Assert.True(_terrain.IsWalkRound(new Vector3(3.5f, 0, 4.5f)));
+        Assert.False(_terrain.IsWalkRound(new Vector3(3.5f, 0, 1.5f)));
+        Assert.True(_terrain.CanWalkTo(RowZero, new Vector3(0.9f, 0, 0.1f)));
+        Assert.False(_terrain.CanWalkTo(RowZero, BehindWall));
+
+        Assert.Equal(new Vector3(0.5f, 0, 1.5f), _terrain.GetWalkPoint(RowZero, 0, 10));
+        Assert.True(new Vector3(3.5f, 0, 0.5f) == _terrain.GetWalkPoint(RowZero, 90, 3));
+        Assert.Equal(new Vector3(0, 0, 0.5f), _terrain.GetOffsetEnable(new Vector3(0.5f, 0, 1.2f), 0, 2));
+        Assert.Equal(90, _terrain.GetCanMoveAngel(new Vector3(0.5f, 0, 1.5f), 90, 1));
+        int angle = _terrain.GetCanMoveAngel(new Vector3(0.5f, 0, 1.5f), 0, 1.5f);
+        Assert.InRange(angle, 15, 90);
+        Assert.Equal(new Vector3(1, 2, 3), MapTerrain.SampleTerrainPosition(new Vector3(1, 2, 3)));
+    }
+
+    [Fact]
+    public void MapDebugSwitchesTheObstacleFromItsButton()
+    {
+        MapDebug.DrawGrid(_terrain.grid, new MapObstacle().Init(_terrain.grid, Core.Utilities.Resourcer.GetBytes("Terrains", "1001_obstacle")));
+        MapDebug.DrawLine(new List<Vector2> { new Vector2(0.5f, 0.5f), new Vector2(4.5f, 0.5f) });
+        Assert.Equal(new Vector3(0.5f, 0, 4.5f), MapDebug.tester.paths[1]);
+
+        GUI.Click("开障碍");
+        PlayerLoop.Step();
+        Assert.Equal("", _terrain.FindPath(RowZero, BehindWall));
+        GUI.Click("关障碍");
+        PlayerLoop.Step();
+        Assert.NotEqual("", _terrain.FindPath(RowZero, BehindWall));
+    }
+
+    [Fact]
+    public void SceneLoaderShowsLoadingThenCountsProgressAndCallsBackOnce()
+    {
+        Player.Boot(true, PlatformDataEnum.thAndRelease, false);
+        PlayerLoop.Step();
+        List<float> progress = new List<float>();
+        int calls = 0;
+        SceneLoader.SetProgressType(false);
+        SceneLoader.instance.GotoScene("1001", () => calls++, progress.Add);
+        Assert.Equal("Loading", Application.loadedLevelName);
+        for (int i = 0; i < 200; i++) PlayerLoop.Step();
+        SceneLoader.SetProgressType(true);
+
+        Assert.Equal(1, calls);
+        Assert.Equal("1001", Application.loadedLevelName);
+        Assert.Equal(100, progress.Count);
+        Assert.Equal(1f, progress[99]);
+    }
+}
