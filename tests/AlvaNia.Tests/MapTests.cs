@@ -94,7 +94,37 @@ public class MapTests : IDisposable
     }
 
     [Fact]
-    public void SceneLoaderShowsLoadingThenCountsProgressAndCallsBackOnce()
+    public void GotoSceneAsksTheServerThenLoadsTerrainAndLevelAndCallsBackOnce()
+    {
+        GameServer server = new GameServer(0);
+        server.Start();
+        try
+        {
+            Player.Boot(true, PlatformDataEnum.thAndRelease, false);
+            PlayerLoop.Step();
+            TcpGameClientForLua.Init(0);
+            TcpGameClientForLua.Connect("127.0.0.1", server.port);
+            for (int i = 0; i < 100 && !TcpGameClientForLua.IsConnected(); i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(10); }
+            SceneManager.GetIns().InitGameScene();
+            List<string> calls = new List<string>();
+            List<float> progress = new List<float>();
+            SceneManager.GetIns().GotoScene("7", null, "1001", () => calls.Add("before " + Application.loadedLevelName), () => calls.Add("after " + Application.loadedLevelName), progress.Add);
+            for (int i = 0; i < 300 && calls.Count < 2; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
+
+            Assert.Equal(new[] { "before ", "after 1001" }, calls);
+            Assert.Equal(1, _terrain.GetPointAreaId(RowZero));
+            Assert.Equal(1f, progress[progress.Count - 1]);
+            Assert.True(progress.TrueForAll(p => p > 0 && p <= 1));
+        }
+        finally
+        {
+            TcpGameClientForLua.Clear();
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void SceneLoaderOldProgressTypeCountsEachPercent()
     {
         Player.Boot(true, PlatformDataEnum.thAndRelease, false);
         PlayerLoop.Step();
