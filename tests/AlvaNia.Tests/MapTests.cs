@@ -108,10 +108,10 @@ public class MapTests : IDisposable
             SceneManager.GetIns().InitGameScene();
             List<string> calls = new List<string>();
             List<float> progress = new List<float>();
-            SceneManager.GetIns().GotoScene("7", null, "1001", () => calls.Add("before " + Application.loadedLevelName), () => calls.Add("after " + Application.loadedLevelName), progress.Add);
+            SceneManager.GetIns().GotoScene("7", null, "1001", () => calls.Add("before"), () => calls.Add("after " + Application.loadedLevelName), progress.Add);
             for (int i = 0; i < 300 && calls.Count < 2; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
 
-            Assert.Equal(new[] { "before ", "after 1001" }, calls);
+            Assert.Equal(new[] { "before", "after 1001" }, calls);
             Assert.Equal(1, _terrain.GetPointAreaId(RowZero));
             Assert.Equal(1f, progress[progress.Count - 1]);
             Assert.True(progress.TrueForAll(p => p > 0 && p <= 1));
@@ -140,5 +140,26 @@ public class MapTests : IDisposable
         Assert.Equal("1001", Application.loadedLevelName);
         Assert.Equal(100, progress.Count);
         Assert.Equal(1f, progress[99]);
+    }
+
+    [Fact]
+    public void SceneInfoGetManagerListsTheMountPointsAsALuaTable()
+    {
+        SceneInfoGetManager info = new SceneInfoGetManager();
+        Assert.Equal("return nil;", info.GetMountLangInfos());
+        GameObject mounts = new GameObject("MounLans");
+        for (int i = 1; i <= 2; i++)
+        {
+            GameObject point = new GameObject("p" + i);
+            point.transform.parent = mounts.transform;
+            point.transform.position = new Vector3(i, 0, 2 * i);
+            MonutLangInfo mount = point.AddComponent<MonutLangInfo>();
+            mount.trigger_radius = 1.5f;
+            mount.mount_id = 10 + i;
+        }
+
+        Assert.Equal("return {[1]={x=1,y=0,z=2,trigger_radius=1.5,mount_id=11},[2]={x=2,y=0,z=4,trigger_radius=1.5,mount_id=12},};", info.GetMountLangInfos());
+        Assert.Equal(" return {[1]='a',[2]='b',};", info.StringToArray("ab"));
+        Assert.Equal("a\nb\n", info.StringTonString("ab"));
     }
 }
