@@ -104,6 +104,11 @@ public class DownloadManager {
             _sw.Start ();
             client.DownloadProgressChanged += new DownloadProgressChangedEventHandler (_ProgressChanged);
             client.DownloadFileCompleted += new AsyncCompletedEventHandler (_DownloadFileCompleted);
+            // Saves to the local cache under the URL's file name and waits until the completion
+            // callback has run, so one download is handled at a time.
+            string savePath = AssetConst.localCacheURI + System.IO.Path.GetFileName (new Uri (url).LocalPath);
+            Core.FileTool.CreateDirectory (savePath);
+            client.DownloadFileTaskAsync (new Uri (url), savePath).Wait ();
         }
     }
 
