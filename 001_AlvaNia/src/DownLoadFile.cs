@@ -81,13 +81,13 @@ public class DownLoadFile
 
     public static void StartDownThreader()
     {
+        isDownLoadRun = true;
         if (_downThreader == null)
         {
             _downThreader = new Thread(_DownLoadRun);
             _downThreader.IsBackground = true;
             _downThreader.Start();
         }
-        isDownLoadRun = true;
 
     }
 
@@ -259,13 +259,13 @@ public class DownLoadFile
     }
     public static void StartDecompressThreader()
     {
+        isDecompressRun = true;
         if (_decompressThreader == null)
         {
             _decompressThreader = new Thread(_DecompressThreaderRun);
             _decompressThreader.IsBackground = true;
             _decompressThreader.Start();
         }
-        isDecompressRun = true;
     }
 
     static void _DecompressThreaderRun()
