@@ -133,6 +133,8 @@ public class IOSBundleToXXTea {
                 string newPath = path.Substring(0, path.Length - nowName.Length) + oldName;
 
                 byte[] bBundle = File.ReadAllBytes(path);
+                // Skips the prefix that EncryptWithFileInfo writes: a 3-digit count and that many characters.
+                bBundle = bBundle[(3 + int.Parse(Encoding.ASCII.GetString(bBundle, 0, 3)))..];
 
                 byte[] bKey = Encoding.Default.GetBytes(newName);
 
