@@ -92,7 +92,7 @@ public class ZIPHelper
             using (var outStream = new MemoryStream())
             {
                 Compress(inStream, outStream);
-                data = outStream.GetBuffer();
+                data = outStream.ToArray();
             }
         }
         return data;
@@ -120,7 +120,7 @@ public class ZIPHelper
             using (var outStream = new MemoryStream(1024))
             {
                 Compress(inStream, outStream);
-                data = outStream.GetBuffer();
+                data = outStream.ToArray();
             }
         }
         return data;
