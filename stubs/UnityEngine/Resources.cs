@@ -1,7 +1,9 @@
 // Stand-in for Unity's engine (UnityEngine): Resources (files under <Application.dataPath>/Resources), TextAsset,
 // AssetBundle (a zip of asset files, or one bare asset file; mainAsset is the first), WWW (http and file:// on a
 // worker thread) and the async operations. Asset files become objects by extension: .prefab through Prefab,
-// images as Texture2D, anything else as a TextAsset.
+// images as Texture2D, sounds (.wav .ogg .mp3) as a silent AudioClip, .mat as a Material whose text is its shader's
+// name, .shader, .anim and .controller as a blank Shader, AnimationClip and RuntimeAnimatorController, anything else
+// as a TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,7 +67,7 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
-            string key = path + "|" + type.FullName;
+            string key = root + "|" + path + "|" + type.FullName;
             Object found;
             if (_loaded.TryGetValue(key, out found) && found) return found;
             string file = FindFile(path, type);
@@ -126,6 +128,7 @@ namespace UnityEngine
     internal static class Assets
     {
         static readonly string[] Images = { ".png", ".jpg", ".jpeg", ".tga" };
+        static readonly string[] Sounds = { ".wav", ".ogg", ".mp3" };
 
         internal static bool Fits(string ext, Type type)
         {
@@ -143,6 +146,11 @@ namespace UnityEngine
             if (type == typeof(TextAsset)) o = new TextAsset(bytes);
             else if (ext == ".prefab") o = Prefab.Read(Encoding.UTF8.GetString(bytes));
             else if (Array.IndexOf(Images, ext) >= 0) o = new Texture2D(2, 2);
+            else if (Array.IndexOf(Sounds, ext) >= 0) o = AudioClip.Create(name, 0, 1, 44100, false, false);
+            else if (ext == ".mat") o = new Material(Shader.Find(Encoding.UTF8.GetString(bytes).Trim()));
+            else if (ext == ".shader") o = new Shader();
+            else if (ext == ".anim") o = new AnimationClip();
+            else if (ext == ".controller") o = new RuntimeAnimatorController();
             else o = new TextAsset(bytes);
             o.name = name;
             if (typeof(Component).IsAssignableFrom(type) && o is GameObject) o = ((GameObject)o).GetComponent(type);
