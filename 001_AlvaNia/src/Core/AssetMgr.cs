@@ -158,8 +158,8 @@ namespace Core
 			{
 				if(info != null)
 				{
-					// A pack bundle already in the cache gets no callback here, though its use
-					// count was still raised by GetAssetIn.
+					// As in GetAsset, a pack bundle in the cache hands back its main asset.
+					if(cb != null) cb(info.ab.mainAsset as T);
 					return;
 				}
 			}
@@ -189,8 +189,9 @@ namespace Core
 					} else if(!useUpdate || AssetConst.InResoures(t))
 					{
 						err = "Resources.LoadAsync not found:type={0},path={1},resType={2}";
-						load.isTextAsset = false;
-						load.rr = Resources.LoadAsync<T>(path);
+						// With updates on, Resources holds the bundle packed as a TextAsset.
+						load.isTextAsset = useUpdate;
+						load.rr = useUpdate ? Resources.LoadAsync<TextAsset>(path) : Resources.LoadAsync<T>(path);
 						// With scene activation off, the request still finishes loading; Step
 						// reads isDone and hands the asset to onDone.
 						load.rr.allowSceneActivation = false;
@@ -331,6 +332,8 @@ namespace Core
 				asset.obj = obj;
 				asset.type = t;
 				_assets.Add(path, asset);
+				// CheckClearMirror frees the new bundle's data after a few steps.
+				if (ab != null) _bundleHandleWaits.Add(asset);
 			}
 
 			// Both a new entry and an existing one count one more use.
@@ -495,11 +498,11 @@ namespace Core
 
 		public int gcFlg = 0;
 		/// <summary>
-		/// Sets no collection in motion by itself: with gcFlg at 0, Step never calls GC_ing.
+		/// Asks for a collection: the next Step calls GC_ing.
 		/// </summary>
 		public void GC(bool force = false)
 		{
-			gcFlg = 0;
+			gcFlg = 1;
 		}
 		public void GC_ing(bool force = false)
 		{
@@ -831,9 +834,8 @@ namespace Core
 
 				if(removeCount>0)
 				{	
-					// Uses the partial path: only the bundle data is released; the count itself is
-					// not lowered.
-					AssetMgr.instance.UnLoadAsset(this.path,false,removeCount);
+					// Rolls back the counts of the dropped callbacks.
+					AssetMgr.instance.UnLoadAsset(this.path,true,removeCount);
 				}
 			}
 

@@ -963,7 +963,7 @@ namespace Core.Utilities
 
 		public static void Clear()
 		{
-			UnityEngine.Object.Destroy(_gameObjectPool.gameObject);
+			if (_gameObjectPool != null) UnityEngine.Object.Destroy(_gameObjectPool.gameObject);
 
 			_poolerKey.Clear();
 			_pooler.Clear();
