@@ -32,6 +32,24 @@ namespace UnityEngine
             }
         }
 
+        // The file name of a prefab that a bundle holds as one bare file ("<root name>.prefab"), or null when the data
+        // is no prefab: a prefab is a JSON object with a "name" and "components" or "children".
+        internal static string BareName(byte[] data)
+        {
+            string text = System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF', ' ', '\t', '\r', '\n');
+            if (!text.StartsWith("{")) return null;
+            try
+            {
+                using (JsonDocument doc = JsonDocument.Parse(text, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+                {
+                    JsonElement root = doc.RootElement, name, v;
+                    if (!root.TryGetProperty("name", out name) || name.ValueKind != JsonValueKind.String) return null;
+                    return root.TryGetProperty("components", out v) || root.TryGetProperty("children", out v) ? name.GetString() + ".prefab" : null;
+                }
+            }
+            catch (JsonException) { return null; }
+        }
+
         static GameObject Build(JsonElement e, Transform parent, List<Action<GameObject>> links)
         {
             GameObject go = new GameObject(Str(e, "name", "GameObject"));

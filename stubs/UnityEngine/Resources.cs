@@ -3,7 +3,8 @@
 // worker thread) and the async operations. Asset files become objects by extension: .prefab through Prefab,
 // images as Texture2D, sounds (.wav .ogg .mp3) as a silent AudioClip, .mat as a Material whose text is its shader's
 // name, .shader, .anim and .controller as a blank Shader, AnimationClip and RuntimeAnimatorController, anything else
-// as a TextAsset.
+// as a TextAsset. A bundle that is one bare file has no file name to tell its kind: a prefab's text is known as one
+// (see Prefab.BareName), anything else is read by the bundle's own name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -174,7 +175,7 @@ namespace UnityEngine
                         if (e.FullName.EndsWith("/")) continue;
                         using (Stream s = e.Open()) { MemoryStream m = new MemoryStream(); s.CopyTo(m); _files.Add(new KeyValuePair<string, byte[]>(e.FullName, m.ToArray())); }
                     }
-            else _files.Add(new KeyValuePair<string, byte[]>(name, data));
+            else _files.Add(new KeyValuePair<string, byte[]>(Prefab.BareName(data) ?? name, data));
             _open.Add(this);
         }
 

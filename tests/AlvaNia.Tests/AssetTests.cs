@@ -120,6 +120,8 @@ public class AssetTests : IDisposable
 
         Assert.Equal("Panel", am.GetAsset<GameObject>("GUI/Panel", AssetType.def).name);
         Assert.Equal("Packed", am.GetAsset<GameObject>("MAIN/Packed", AssetType.def).name);
+        Res("MAIN/Bare.prefab", Prefab("Bare"));
+        Assert.Equal("Bare", am.GetAsset<GameObject>("MAIN/Bare", AssetType.def).name);
         Assert.Equal("Upd", am.GetAsset<GameObject>("GUI/Upd", AssetType.def).name);
         Assert.Equal("print('bundle')", Encoding.UTF8.GetString(Resourcer.GetLua("Lua/", "Common/Global.lua")));
         Assert.Null(Entry("Lua/Lua"));
