@@ -475,6 +475,7 @@ public class AssetsBehaviour
                 LogHelp.instance.UpdateVersionHttpRequest(startUpdateTime, 10, (int)(curTime - startUpdateTime));
                 break;
             case VersionMgr.UpdateState.deCodeApp:
+            case VersionMgr.UpdateState.decodeOBB:
                 LogHelp.instance.UpdateVersionHttpRequest(startUpdateTime, 11, (int)(curTime - startUpdateTime));
                 state = LocalizationManager.GetTermTranslation("AssetsBehaviour/desc_12");
                 break;

@@ -144,7 +144,7 @@ namespace UnityEngine
             else if (ext == ".prefab") o = Prefab.Read(Encoding.UTF8.GetString(bytes));
             else if (Array.IndexOf(Images, ext) >= 0) o = new Texture2D(2, 2);
             else o = new TextAsset(bytes);
-            o.name = name;
+            if (!(o is GameObject)) o.name = name; // a prefab keeps its root's name, also in a bundle
             if (typeof(Component).IsAssignableFrom(type) && o is GameObject) o = ((GameObject)o).GetComponent(type);
             return type.IsInstanceOfType(o) ? o : null;
         }
@@ -172,7 +172,8 @@ namespace UnityEngine
 
         public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? new AssetBundle(File.ReadAllBytes(path), Path.GetFileName(path)) : null; }
         public static AssetBundle LoadFromFile(string path) { return CreateFromFile(path); }
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary == null ? null : new AssetBundle(binary, "bundle"); }
+        // A bare asset in memory has no file name: prefab text (a JSON object) is read as a prefab.
+        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary == null ? null : new AssetBundle(binary, binary.Length > 0 && binary[0] == '{' ? "bundle.prefab" : "bundle"); }
         public static AssetBundle LoadFromMemory(byte[] binary) { return CreateFromMemoryImmediate(binary); }
         public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
         {

@@ -923,7 +923,8 @@ namespace Core
         #region public methods
         public int GetUpdateVersionSize(int ver)
         {
-            return serverVD.GetUpdateVersionSize(ver);
+            // The split package is unpacked before the server's versionData is read: no sizes yet.
+            return serverVD != null ? serverVD.GetUpdateVersionSize(ver) : 0;
         }
 
         public int GetNextVer()

@@ -963,7 +963,9 @@ namespace Core.Utilities
 
 		public static void Clear()
 		{
-			UnityEngine.Object.Destroy(_gameObjectPool.gameObject);
+			// The pool root only exists once something was recycled.
+			if (_gameObjectPool != null)
+				UnityEngine.Object.Destroy(_gameObjectPool.gameObject);
 
 			_poolerKey.Clear();
 			_pooler.Clear();
