@@ -1,0 +1,309 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Core;
+using Core.Utilities;
+using UnityEngine;
+using Xunit;
+
+// Job 2: the start with hot update against a CDN in the test, and the version rules and prompts it rests on.
+public class UpdateTests : IDisposable
+{
+    readonly string _persistent = Path.Combine(Path.GetTempPath(), "alvania-update-" + Guid.NewGuid().ToString("N"));
+    readonly List<string> _log = new List<string>();
+    readonly TestCdn _cdn = new TestCdn();
+    string _dir;
+
+    public UpdateTests()
+    {
+        Application.logMessageReceived += OnLog;
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        PlayerLoop.Reset();
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        _cdn.Dispose();
+        for (int i = 0; i < 20 && Directory.Exists(_persistent); i++)
+        {
+            try { Directory.Delete(_persistent, true); } catch (IOException) { Thread.Sleep(50); }
+        }
+    }
+
+    void OnLog(string condition, string stackTrace, LogType type) { lock (_log) _log.Add(type + " " + condition); }
+
+    bool Logged(string line) { lock (_log) return _log.Contains(line); }
+
+    // A start of the Player in update mode: the game's singletons begin as in a new process.
+    void Start(string device = "a", string ver = "ver", string verReserve = "ver")
+    {
+        PlayerLoop.Reset();
+        Fresh(VersionMgr.instance);
+        Fresh(AssetsBehaviour.instance);
+        Fresh(AssetMgr.instance);
+        Resourcer.ClearLuaBytes();
+        Resourcer.ClearAsset();
+        lock (_log) _log.Clear();
+        lock (_cdn.Requests) _cdn.Requests.Clear();
+        _dir = Path.Combine(_persistent, device);
+        Player.Setup(Player.FindDataFolder(), _dir, RuntimePlatform.LinuxPlayer);
+        Player.Boot(false, PlatformDataEnum.thAndRelease, false);
+        VersionMgr.versionFileURL = _cdn.Url + ver;
+        VersionMgr.versionFileURLReserve = _cdn.Url + verReserve;
+        VersionMgr.sourcesUpdateURL = VersionMgr.sourcesUpdateURLReserve = _cdn.Url + "res";
+    }
+
+    static void Fresh<T>(T instance) where T : new()
+    {
+        T fresh = new T();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            f.SetValue(instance, f.GetValue(fresh));
+    }
+
+    void StepUntil(Func<bool> done, float seconds = 10f)
+    {
+        DateTime end = DateTime.Now.AddSeconds(seconds);
+        while (!done() && DateTime.Now < end)
+        {
+            PlayerLoop.Step();
+            Thread.Sleep(5);
+        }
+        Assert.True(done(), "timed out; log:\n" + string.Join("\n", _log));
+    }
+
+    static GameObject Shown(string prefab)
+    {
+        foreach (UIPanel p in UnityEngine.Object.FindObjectsOfType<UIPanel>())
+            if (p.name == prefab) return p.gameObject;
+        return null;
+    }
+
+    static string Text(GameObject panel, string path) { return panel.transform.Find("trsContent/" + path).GetComponent<UILabel>().text; }
+
+    static void Tap(GameObject panel, string path) { panel.transform.Find("trsContent/" + path).gameObject.SendMessage("OnClick"); }
+
+    string Cached(string file) { return File.ReadAllText(Path.Combine(_dir, "cache", file)); }
+
+    [Fact]
+    public void FirstStartDecodesTheObbAndUpdatesFromTheCdnAndTheSecondFindsNothingNew()
+    {
+        Start();
+        StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
+
+        Assert.Equal(new[] { "/ver/And/auditVersion.txt", "/res/And/split.upk1", "/ver/And/versionData.txt", "/res/And/update.upk0" }, _cdn.Paths());
+        Assert.Equal("1|", Cached("versionData"));
+        Assert.True(File.Exists(Path.Combine(_dir, "cache/Texture/bg_split.unity3d")));
+        Assert.False(File.Exists(Path.Combine(_dir, "cache/update.upk0")));
+        Assert.Equal("1.0.0.1", VersionMgr.instance.GetShowVersion());
+        Assert.Contains("Log ------preload file count = 1", _log);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<LoadingPanel>());
+
+        Start();
+        StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
+        Assert.Equal(new[] { "/ver/And/auditVersion.txt", "/ver/And/versionData.txt" }, _cdn.Paths());
+        Assert.Equal(1, AssetsBehaviour.instance.GetLocalUpdateVer());
+    }
+
+    [Fact]
+    public void UpdatesComeOneVersionAtATimeAndOnlyALargeOneOffTheWifiAsks()
+    {
+        byte[] big = Zip("Sound/big.unity3d", new byte[600 * 1024]);
+        _cdn.Files["/res/And/update.upk1"] = big;
+        _cdn.Files["/ver/And/versionData.txt"] = Encoding.UTF8.GetBytes("appVersion=1\nappShowVersion=1.0.0\nupdateVersion=2\nupdateShowVersion=1.0.0.2\n1="
+            + _cdn.Size("/res/And/update.upk0") + "\n2=" + big.Length + "\n");
+        Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+        Start();
+        StepUntil(() => Shown("UI_LoadConfirmPanel2") != null);
+
+        GameObject confirm = Shown("UI_LoadConfirmPanel2");
+        Assert.Equal("Download resources", Text(confirm, "txt_title"));
+        Assert.Equal("Resources to download: 0.59MB", Text(confirm, "txt_label"));
+        Assert.DoesNotContain("/res/And/update.upk0", _cdn.Paths());
+        Tap(confirm, "btn_ok");
+        StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
+
+        List<string> paths = _cdn.Paths();
+        Assert.True(paths.IndexOf("/res/And/update.upk0") < paths.IndexOf("/res/And/update.upk1"));
+        Assert.Equal("2|", Cached("versionData"));
+        Assert.Equal(600 * 1024, new FileInfo(Path.Combine(_dir, "cache/Sound/big.unity3d")).Length);
+    }
+
+    [Fact]
+    public void AVersionInTheAuditListReadsTheAuditVersionData()
+    {
+        _cdn.Files["/ver/And/auditVersion.txt"] = Encoding.UTF8.GetBytes("0.9,1");
+        _cdn.Files["/verAudit/And/versionData.txt"] = Encoding.UTF8.GetBytes("appVersion=1\nappShowVersion=1.0.0\nupdateVersion=0\nupdateShowVersion=1.0.0.0\n");
+        Start();
+        StepUntil(() => Logged("Log Main\tfalse"));
+
+        Assert.True(VersionMgr.instance.IsAudit());
+        Assert.Contains("/verAudit/And/versionData.txt", _cdn.Paths());
+        Assert.DoesNotContain("/ver/And/versionData.txt", _cdn.Paths());
+    }
+
+    [Fact]
+    public void AFailedHostFallsBackToTheReserveAndAFailedReserveShowsTheErrorAlertThatRetries()
+    {
+        Start("a", "dead", "ver");
+        StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
+        Assert.Equal(new[] { "/dead/And/auditVersion.txt", "/ver/And/auditVersion.txt", "/res/And/split.upk1", "/dead/And/versionData.txt",
+                             "/ver/And/versionData.txt", "/res/And/update.upk0" }, _cdn.Paths());
+
+        _cdn.Down = true;
+        Start("b");
+        StepUntil(() => Shown("UI_LoadConfirmPanel") != null);
+        GameObject alert = Shown("UI_LoadConfirmPanel");
+        Assert.Equal("Error", Text(alert, "txt_title"));
+        Assert.Equal("Network error. Please check the connection and try again.", Text(alert, "txt_label"));
+        Assert.Equal(VersionMgr.UpdateState.none, VersionMgr.instance.state);
+
+        _cdn.Down = false;
+        Tap(alert, "btn_ok");
+        StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
+    }
+
+    [Fact]
+    public void ANewerAppAsksAndOpensTheChannelsAddressFromAppUrlConfig()
+    {
+        _cdn.Files["/ver/And/versionData.txt"] = Encoding.UTF8.GetBytes("appVersion=2\nappShowVersion=2.0.0\nupdateVersion=0\nupdateShowVersion=2.0.0.0\n");
+        _cdn.Files["/ver/And/appUrlConfig.txt"] = Encoding.UTF8.GetBytes("appurl1=http://127.0.0.1/other\nappurl99999=http://127.0.0.1/app.apk\n");
+        Start();
+        StepUntil(() => Shown("UI_LoadConfirmPanel2") != null);
+        GameObject confirm = Shown("UI_LoadConfirmPanel2");
+        Assert.Equal("New app version", Text(confirm, "txt_title"));
+
+        Tap(confirm, "btn_ok");
+        StepUntil(() => PlayerLoop.quitRequested);
+        Assert.Equal("http://127.0.0.1/app.apk", Application.lastOpenedURL);
+        Assert.Contains("/ver/And/appUrlConfig.txt", _cdn.Paths());
+        Assert.DoesNotContain("/res/And/update.upk0", _cdn.Paths());
+    }
+
+    [Fact]
+    public void PromptButtonsRunTheirActionsAndFiveTitleTapsOpenTheLogPanel()
+    {
+        Start();
+        int ok = 0, cancel = 0;
+        AssetsBehaviour.Alert("t", "m", () => ok++, true);
+        AssetsBehaviour.Alert("t2", "m2", () => ok++, false);
+        PlayerLoop.Step();
+        GameObject alert = Shown("UI_LoadConfirmPanel");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<UIPanel>(), p => p.name == "UI_LoadConfirmPanel");
+        Assert.Equal(AssetsBehaviour.alertDepth2, alert.GetComponent<UIPanel>().depth);
+        for (int i = 0; i < 4; i++) Tap(alert, "txt_title");
+        Assert.Null(Engine.instance._logPanel);
+        Tap(alert, "txt_title");
+        Assert.NotNull(Engine.instance._logPanel);
+        Tap(alert, "btn_close");
+        PlayerLoop.Step();
+        Assert.False(alert);
+        Assert.Equal(0, ok);
+
+        AssetsBehaviour.Confirm("t", "m", "m2", () => ok++, () => cancel++, true, "Yes", "No");
+        GameObject confirm = Shown("UI_LoadConfirmPanel2");
+        Assert.Equal("m2", Text(confirm, "txt_label2"));
+        Assert.Equal("Yes", Text(confirm, "btn_ok/Label"));
+        Assert.Equal("No", Text(confirm, "btn_cancel/Label"));
+        Tap(confirm, "btn_cancel");
+        Assert.Equal(1, cancel);
+        Assert.Equal(0, ok);
+    }
+
+    [Fact]
+    public void RecheckUpdateCallsBackWhenNothingIsNewAndRestartsTheUpdateForANewVersion()
+    {
+        Start();
+        StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
+        int called = 0;
+        AssetsBehaviour.instance.RecheckUpdate(() => called++);
+        StepUntil(() => called == 1);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<LoadingPanel>());
+
+        _cdn.Files["/res/And/update.upk1"] = Zip("Sound/new.unity3d", new byte[10]);
+        _cdn.Files["/ver/And/versionData.txt"] = Encoding.UTF8.GetBytes("appVersion=1\nappShowVersion=1.0.0\nupdateVersion=2\nupdateShowVersion=1.0.0.2\n1="
+            + _cdn.Size("/res/And/update.upk0") + "\n2=" + _cdn.Size("/res/And/update.upk1") + "\n");
+        AssetsBehaviour.instance.RecheckUpdate(() => called++);
+        StepUntil(() => File.Exists(Path.Combine(_dir, "cache/Sound/new.unity3d")) && Cached("versionData") == "2|");
+        Assert.Equal(1, called);
+    }
+
+    static byte[] Zip(string name, byte[] data)
+    {
+        MemoryStream m = new MemoryStream();
+        using (ZipArchive zip = new ZipArchive(m, ZipArchiveMode.Create, true))
+        using (Stream s = zip.CreateEntry(name, CompressionLevel.NoCompression).Open())
+            s.Write(data, 0, data.Length);
+        return m.ToArray();
+    }
+
+    // The CDN: stubs/Cdn/www, with files that a test puts in its place; a path under /dead/ is missing, and while
+    // Down every request fails.
+    sealed class TestCdn : IDisposable
+    {
+        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        public readonly List<string> Requests = new List<string>();
+        public volatile bool Down;
+        public readonly string Url;
+        readonly string _www = Path.Combine(Player.FindDataFolder(), "..", "stubs", "Cdn", "www");
+        readonly HttpListener _listener = new HttpListener();
+
+        public TestCdn()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Url = "http://127.0.0.1:" + port + "/";
+            _listener.Prefixes.Add(Url);
+            _listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public List<string> Paths()
+        {
+            lock (Requests) return Requests.FindAll(p => !p.StartsWith("/log/"));
+        }
+
+        public int Size(string path) { return Read(path).Length; }
+
+        byte[] Read(string path)
+        {
+            byte[] data;
+            lock (Files) if (Files.TryGetValue(path, out data)) return data;
+            string file = Path.Combine(_www, path.TrimStart('/'));
+            return File.Exists(file) ? File.ReadAllBytes(file) : null;
+        }
+
+        void Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext c;
+                try { c = _listener.GetContext(); } catch (Exception) { return; }
+                string path = c.Request.Url.AbsolutePath;
+                lock (Requests) Requests.Add(path);
+                byte[] data = Down ? null : Read(path);
+                try
+                {
+                    c.Response.StatusCode = Down ? 503 : data == null ? 404 : 200;
+                    if (data != null)
+                    {
+                        c.Response.ContentLength64 = data.Length;
+                        c.Response.OutputStream.Write(data, 0, data.Length);
+                    }
+                    c.Response.Close();
+                }
+                catch (Exception) { }
+            }
+        }
+
+        public void Dispose() { _listener.Close(); }
+    }
+}
