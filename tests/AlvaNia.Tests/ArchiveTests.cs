@@ -247,7 +247,7 @@ public class ArchiveTests : IDisposable
 
         IOSBundleToXXTea.EncryptWithPath(bundles);
         string key = Path.GetFileName(Directory.GetFiles(Path.Combine(bundles, "Lua"))[0]).Substring(0, IOSBundleToXXTea.keyCount);
-        Assert.Equal(new[] { "Lua/" + key + "Lua.unity3d:300000", "ui/" + key + "a.ab:18000", "ui/sub/" + key + "b.ab:0" },
+        Assert.Equal(new[] { "Lua/" + key + "Lua.unity3d:300000", "ui/" + key + "a.ab:18000", "ui/sub/" + key + "b.ab:0" }.OrderBy(s => s, StringComparer.Ordinal),
             File.ReadAllText(Path.Combine(bundles, "streamingFiles.txt")).Split(',').OrderBy(s => s, StringComparer.Ordinal));
         Assert.NotEqual(File.ReadAllBytes(Path.Combine(_src, "ui", "a.ab")), File.ReadAllBytes(Path.Combine(bundles, "ui", key + "a.ab")));
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using AlvaNia.Events;
 using AlvaNia.Scene;
 using UnityEngine;
 using Xunit;
@@ -118,6 +119,7 @@ public class MapTests : IDisposable
         }
         finally
         {
+            TcpGameClientForLua.RemoveDataPacketListener(0x0302, (EventDispatcher.OnEventHandler)Delegate.CreateDelegate(typeof(EventDispatcher.OnEventHandler), SceneManager.GetIns(), "Cmd0x0302Handler"));
             TcpGameClientForLua.Clear();
             server.Stop();
         }
