@@ -14,6 +14,7 @@ public class LogPanel : MonoBehaviour {
         string errorStr = Engine.instance.GetLogError();
 
         Engine.logCallBack += _OnLogChange;
+        UIEventListener.Get(btn.gameObject).onClick = _OnBtnClick;
         errorText.text = errorStr;
 
         scroll.ResetPosition();

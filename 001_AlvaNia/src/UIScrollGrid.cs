@@ -293,7 +293,7 @@ public class UIScrollGrid : MonoBehaviour
         {
             //itemCount剩余位数足够
             _insertItemList(index - _iCurrentItemIdx, 1);
-            UpdateIndexRange(index, index);
+            UpdateIndexRange(index + 1, index + 1);
             return;
         }
 

@@ -201,12 +201,20 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 
         /// <summary>
-        /// Draws nothing; Camera.current is this camera while it runs.
+        /// Draws nothing; Camera.current is this camera while it runs. As in Unity's culling, the scripts on
+        /// each object whose enabled renderer is in view and in the culling mask get OnWillRenderObject.
         /// </summary>
         public void Render()
         {
             Camera previous = current;
             current = this;
+            Plane[] planes = GeometryUtility.CalculateFrustumPlanes(this);
+            foreach (Renderer r in FindObjectsOfType<Renderer>())
+            {
+                if (!r.enabled || (cullingMask & (1 << r.gameObject.layer)) == 0 || !GeometryUtility.TestPlanesAABB(planes, r.bounds)) continue;
+                foreach (MonoBehaviour b in r.GetComponents<MonoBehaviour>())
+                    if (b.isActiveAndEnabled) LifeCycle.Call(b, "OnWillRenderObject");
+            }
             current = previous;
         }
     }
