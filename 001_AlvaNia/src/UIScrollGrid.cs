@@ -352,7 +352,8 @@ public class UIScrollGrid : MonoBehaviour
             }
             else
             {
-                _resetItemIndex(_iCurrentItemIdx - 1);
+                // The entries before the window shift it one back; the items keep their data and only move.
+                _removeAndInsert(0, 0, true);
             }
 
             //如果减少这个物品不相满足剩下最后一行的情况，只能回滚到原始倒数第二个边缘位置
@@ -416,8 +417,8 @@ public class UIScrollGrid : MonoBehaviour
             }
             else
             {
-                //因为依次往上移动，移动到原来第一个，否则不需要修改
-                _resetItemIndex(_iCurrentItemIdx - 1);
+                // Every entry in view moves up one: the first item goes to the end for the new last entry.
+                _removeAndInsert(0, itemCount - 1);
             }
         }
 

@@ -26,7 +26,7 @@ public class ScrollGridTests : IDisposable
         if (Directory.Exists(_persistent)) Directory.Delete(_persistent, true);
     }
 
-    Transform[] Grid(int count)
+    Transform[] Grid(int count, UIScrollGrid.ScrollViewDataChangeUpdate update = null)
     {
         GameObject prefab = new GameObject("cell", typeof(UISprite));
         prefab.GetComponent<UISprite>().width = 100;
@@ -44,7 +44,7 @@ public class ScrollGridTests : IDisposable
         _grid._spaceSize = new Vector2(0, 10);
         go.SetActive(true);
         Transform[] created = null;
-        _grid.SetData(prefab, count, 0, (item, data, index) => _calls.Add(data + "@" + item.transform.localPosition.y), ch => created = ch);
+        _grid.SetData(prefab, count, 0, update ?? ((item, data, index) => _calls.Add(data + "@" + item.transform.localPosition.y)), ch => created = ch);
         _root = go.transform.Find("ROOT");
         return created;
     }
@@ -153,6 +153,39 @@ public class ScrollGridTests : IDisposable
         _grid.ScrollTo(5, true);
         for (int i = 0; i < 60; i++) PlayerLoop.Step();
         Assert.Equal(240f, _panel.transform.localPosition.y, 2);
+    }
+
+    [Fact]
+    public void ChangesBeforeTheWindowKeepEachPositionOnItsEntry()
+    {
+        List<string> data = new List<string>();
+        for (int i = 0; i < 20; i++) data.Add("d" + i);
+        Dictionary<GameObject, string> shown = new Dictionary<GameObject, string>();
+        Grid(20, (item, d, index) => shown[item] = data[d]);
+        Scroll(300);
+        data.RemoveAt(1);
+        _grid.RemoveIndex(2);
+        data.Insert(0, "new");
+        _grid.InsertIndex(1);
+        data.RemoveAt(1);
+        _grid.RemoveIndex(2);
+        Assert.Equal(new[] { "d5", "d6", "d7", "d8", "d9", "d10" }, Shown(shown));
+
+        // At the bottom the view also steps back one line.
+        _grid.ScrollTo(20);
+        PlayerLoop.Step();
+        data.RemoveAt(0);
+        _grid.RemoveIndex(1);
+        Assert.Equal(new Vector3(0, 900, 0), _panel.transform.localPosition);
+        Assert.Equal(new[] { "d14", "d15", "d16", "d17", "d18", "d19" }, Shown(shown));
+    }
+
+    List<string> Shown(Dictionary<GameObject, string> shown)
+    {
+        List<Transform> items = new List<Transform>();
+        for (int i = 0; i < _root.childCount; i++) if (_root.GetChild(i).gameObject.activeSelf) items.Add(_root.GetChild(i));
+        items.Sort((x, y) => y.localPosition.y.CompareTo(x.localPosition.y));
+        return items.ConvertAll(t => shown[t.gameObject]);
     }
 
     int ActiveItems()
