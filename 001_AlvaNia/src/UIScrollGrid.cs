@@ -367,13 +367,13 @@ public class UIScrollGrid : MonoBehaviour
                 {
                     //需要调整bounds范围
                     Vector3 localPos = _panel.transform.localPosition;
-                    localPos.x = localPos.x - (_itemSize.x + _spaceSize.x);
+                    localPos.x = localPos.x + (_itemSize.x + _spaceSize.x);
                     _panel.transform.localPosition = localPos;
 
                     var clipOffSet = _panel.clipOffset;
                     var x = clipOffSet.x;
 
-                    x += _itemSize.x + _spaceSize.x;
+                    x -= _itemSize.x + _spaceSize.x;
 
                     clipOffSet.x = x;
                     _panel.clipOffset = clipOffSet;

@@ -26,7 +26,7 @@ public class ScrollGridTests : IDisposable
         if (Directory.Exists(_persistent)) Directory.Delete(_persistent, true);
     }
 
-    Transform[] Grid(int count, UIScrollGrid.ScrollViewDataChangeUpdate update = null)
+    Transform[] Grid(int count, UIScrollGrid.ScrollViewDataChangeUpdate update = null, bool horizontal = false)
     {
         GameObject prefab = new GameObject("cell", typeof(UISprite));
         prefab.GetComponent<UISprite>().width = 100;
@@ -37,11 +37,11 @@ public class ScrollGridTests : IDisposable
         _panel.clipping = UIDrawCall.Clipping.SoftClip;
         _panel.baseClipRegion = new Vector4(0, 0, 300, 200);
         _panel.clipSoftness = Vector2.zero;
-        go.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+        go.AddComponent<UIScrollView>().movement = horizontal ? UIScrollView.Movement.Horizontal : UIScrollView.Movement.Vertical;
         _grid = go.AddComponent<UIScrollGrid>();
         _grid._gridSize = new Vector2(1, 1);
         _grid._itemSize = new Vector2(100, 50);
-        _grid._spaceSize = new Vector2(0, 10);
+        _grid._spaceSize = horizontal ? new Vector2(10, 0) : new Vector2(0, 10);
         go.SetActive(true);
         Transform[] created = null;
         _grid.SetData(prefab, count, 0, update ?? ((item, data, index) => _calls.Add(data + "@" + item.transform.localPosition.y)), ch => created = ch);
@@ -178,6 +178,20 @@ public class ScrollGridTests : IDisposable
         _grid.RemoveIndex(1);
         Assert.Equal(new Vector3(0, 900, 0), _panel.transform.localPosition);
         Assert.Equal(new[] { "d14", "d15", "d16", "d17", "d18", "d19" }, Shown(shown));
+    }
+
+    [Fact]
+    public void RemovingAtTheEndOfAHorizontalListStepsTheViewBackOneColumn()
+    {
+        Grid(20, (item, d, index) => { }, true);
+        Assert.Equal(new Vector3(-150, 0, 0), _root.localPosition);
+        _grid.ScrollTo(20);
+        PlayerLoop.Step();
+        Assert.Equal(1980f, _grid.GetScrollOffset());
+
+        _grid.RemoveIndex(20);
+        Assert.Equal(1870f, _grid.GetScrollOffset());
+        Assert.Equal(new Vector2(1870, 0), _panel.clipOffset);
     }
 
     List<string> Shown(Dictionary<GameObject, string> shown)
