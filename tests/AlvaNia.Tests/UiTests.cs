@@ -85,6 +85,13 @@ public class UiTests : IDisposable
         PlayerLoop.Step();
         Assert.Equal(0, root.transform.childCount);
 
+        UIGrid grid = new GameObject("grid", typeof(UIGrid)).GetComponent<UIGrid>();
+        grid.transform.parent = new GameObject("view", typeof(UIPanel), typeof(UIScrollView)).transform;
+        new GameObject("g0", typeof(UISprite)).transform.parent = grid.transform;
+        new GameObject("g1", typeof(UISprite)).transform.parent = grid.transform;
+        UIUtil.RestGrid(grid.gameObject);
+        Assert.Equal(grid.cellWidth, grid.transform.GetChild(1).localPosition.x);
+
         GameObject uiRoot = new GameObject("UIRootPrefab");
         new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.parent = uiRoot.transform;
         Assert.NotNull(UIUtil.GetMainUICamera());
