@@ -293,7 +293,7 @@ public class UIScrollGrid : MonoBehaviour
         {
             //itemCount剩余位数足够
             _insertItemList(index - _iCurrentItemIdx, 1);
-            UpdateIndexRange(index, index);
+            UpdateIndexRange(index + 1, index + 1);
             return;
         }
 
@@ -352,7 +352,8 @@ public class UIScrollGrid : MonoBehaviour
             }
             else
             {
-                _resetItemIndex(_iCurrentItemIdx - 1);
+                // The entries before the window shift it one back; the items keep their data and only move.
+                _removeAndInsert(0, 0, true);
             }
 
             //如果减少这个物品不相满足剩下最后一行的情况，只能回滚到原始倒数第二个边缘位置
@@ -366,13 +367,13 @@ public class UIScrollGrid : MonoBehaviour
                 {
                     //需要调整bounds范围
                     Vector3 localPos = _panel.transform.localPosition;
-                    localPos.x = localPos.x - (_itemSize.x + _spaceSize.x);
+                    localPos.x = localPos.x + (_itemSize.x + _spaceSize.x);
                     _panel.transform.localPosition = localPos;
 
                     var clipOffSet = _panel.clipOffset;
                     var x = clipOffSet.x;
 
-                    x += _itemSize.x + _spaceSize.x;
+                    x -= _itemSize.x + _spaceSize.x;
 
                     clipOffSet.x = x;
                     _panel.clipOffset = clipOffSet;
@@ -416,8 +417,8 @@ public class UIScrollGrid : MonoBehaviour
             }
             else
             {
-                //因为依次往上移动，移动到原来第一个，否则不需要修改
-                _resetItemIndex(_iCurrentItemIdx - 1);
+                // Every entry in view moves up one: the first item goes to the end for the new last entry.
+                _removeAndInsert(0, itemCount - 1);
             }
         }
 
