@@ -20,7 +20,6 @@ public class AssetTests : IDisposable
     {
         PlayerLoop.Reset();
         Resourcer.Clear();
-        Engine.isQuitting = false;
         Player.Setup(_data, _persistent, RuntimePlatform.LinuxPlayer);
         File.Copy(Path.Combine(Player.FindDataFolder(), "Resources", "versionData.txt"), Res("versionData.txt", ""), true);
         Res("streamingFiles.txt", "");

@@ -19,6 +19,7 @@ public class MapTests : IDisposable
     {
         PlayerLoop.Reset();
         Player.Setup(Player.FindDataFolder(), _persistent, RuntimePlatform.LinuxPlayer);
+        Core.AssetMgr.useUpdate = false;
         Core.VersionMgr.instance.InitAppSplitLoaded();
         SceneManager.GetIns().curMapSceneId = "1001";
         _terrain.InitTerrain("1001");

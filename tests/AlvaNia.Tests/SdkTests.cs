@@ -24,6 +24,7 @@ public class SdkTests : IDisposable
     public void Dispose()
     {
         Application.logMessageReceived -= OnLog;
+        Engine.isQuitting = false; // a quit in the test ends this game, not the next test's
         // SDKHelper's Escape timer lives in the static TickManager: stop it with the helper.
         if (SDKHelper.instance)
         {

@@ -28,6 +28,7 @@ public class UpdateTests : IDisposable
     public void Dispose()
     {
         Application.logMessageReceived -= OnLog;
+        Engine.isQuitting = false; // a quit in the test ends this game, not the next test's
         PlayerLoop.Reset();
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         _cdn.Dispose();
