@@ -146,6 +146,34 @@ public class MapTests : IDisposable
     }
 
     [Fact]
+    public void SceneLoaderInUpdateModeGivesTheBundleTheFirstHalfOfTheBar()
+    {
+        Player.Boot(true, PlatformDataEnum.thAndRelease, false);
+        PlayerLoop.Step();
+        foreach (string bundle in new[] { "Scene/map_com/map_com", "Scene/map_1" })
+        {
+            string path = Path.Combine(_persistent, "cache", bundle + ".unity3d");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "scene");
+        }
+        GameConfig.instance.useLocalAssets = false;
+        Core.AssetMgr.useUpdate = true;
+        List<float> progress = new List<float>();
+        int calls = 0;
+        SceneLoader.instance.GotoScene("map_1", () => calls++, progress.Add);
+        for (int i = 0; i < 300 && calls == 0; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
+
+        Assert.Equal(1, calls);
+        Assert.Equal("map_1", Application.loadedLevelName);
+        int level = progress.FindIndex(p => p > 0.5f);
+        Assert.True(level > 0 && progress.GetRange(0, level).TrueForAll(p => p <= 0.5f));
+        Assert.Equal(0.505f, progress[level], 3);
+        Assert.Equal(1f, progress[progress.Count - 1]);
+        GameConfig.instance.useLocalAssets = true;
+        Core.AssetMgr.useUpdate = false;
+    }
+
+    [Fact]
     public void SceneInfoGetManagerListsTheMountPointsAsALuaTable()
     {
         SceneInfoGetManager info = new SceneInfoGetManager();
