@@ -221,12 +221,16 @@ public class DownloadTests : IDisposable
     }
 }
 
-// Serves the files of a folder on 127.0.0.1 (a free port), with "bytes=N-" ranges (206, or 416 past the end).
+// Serves the files of a folder (or none), and Files in their place, on 127.0.0.1 (a free port), with "bytes=N-"
+// ranges (206, or 416 past the end); 404 for others, 503 for all while Down. Requests lists the paths in arrival order.
 public class RangeServer : IDisposable
 {
     readonly HttpListener _listener = new HttpListener();
     readonly string _root;
     readonly List<string> _ranges = new List<string>();
+    public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+    public readonly List<string> Requests = new List<string>();
+    public volatile bool Down;
     public int chunkDelay;
     public readonly string url;
 
@@ -245,12 +249,23 @@ public class RangeServer : IDisposable
 
     public string[] Ranges() { lock (_ranges) return _ranges.ToArray(); }
 
+    public int Count(string path) { lock (Requests) return Requests.FindAll(p => p == path).Count; }
+
+    public byte[] Read(string path)
+    {
+        byte[] data;
+        lock (Files) if (Files.TryGetValue(path, out data)) return data;
+        string file = _root == null ? null : Path.Combine(_root, path.TrimStart('/'));
+        return file != null && File.Exists(file) ? File.ReadAllBytes(file) : null;
+    }
+
     void Loop()
     {
         while (true)
         {
             HttpListenerContext ctx;
             try { ctx = _listener.GetContext(); } catch { return; }
+            lock (Requests) Requests.Add(ctx.Request.Url.AbsolutePath);
             new Thread(() => Serve(ctx)) { IsBackground = true }.Start();
         }
     }
@@ -261,9 +276,8 @@ public class RangeServer : IDisposable
         {
             string range = ctx.Request.Headers["Range"];
             lock (_ranges) _ranges.Add(range ?? "");
-            string path = Path.Combine(_root, ctx.Request.Url.AbsolutePath.TrimStart('/'));
-            if (!File.Exists(path)) { ctx.Response.StatusCode = 404; ctx.Response.Close(); return; }
-            byte[] data = File.ReadAllBytes(path);
+            byte[] data = Down ? null : Read(ctx.Request.Url.AbsolutePath);
+            if (data == null) { ctx.Response.StatusCode = Down ? 503 : 404; ctx.Response.Close(); return; }
             int from = range == null ? 0 : int.Parse(range.Substring(6).TrimEnd('-'));
             if (from >= data.Length) { ctx.Response.StatusCode = 416; ctx.Response.Close(); return; }
             if (range != null)

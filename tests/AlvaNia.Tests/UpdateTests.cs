@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -17,7 +15,7 @@ public class UpdateTests : IDisposable
 {
     readonly string _persistent = Path.Combine(Path.GetTempPath(), "alvania-update-" + Guid.NewGuid().ToString("N"));
     readonly List<string> _log = new List<string>();
-    readonly TestCdn _cdn = new TestCdn();
+    readonly RangeServer _cdn = new RangeServer(Path.Combine(Player.FindDataFolder(), "..", "stubs", "Cdn", "www"));
     string _dir;
 
     public UpdateTests()
@@ -56,9 +54,9 @@ public class UpdateTests : IDisposable
         _dir = Path.Combine(_persistent, device);
         Player.Setup(Player.FindDataFolder(), _dir, RuntimePlatform.LinuxPlayer);
         Player.Boot(false, PlatformDataEnum.thAndRelease, false);
-        VersionMgr.versionFileURL = _cdn.Url + ver;
-        VersionMgr.versionFileURLReserve = _cdn.Url + verReserve;
-        VersionMgr.sourcesUpdateURL = VersionMgr.sourcesUpdateURLReserve = _cdn.Url + "res";
+        VersionMgr.versionFileURL = _cdn.url + ver;
+        VersionMgr.versionFileURLReserve = _cdn.url + verReserve;
+        VersionMgr.sourcesUpdateURL = VersionMgr.sourcesUpdateURLReserve = _cdn.url + "res";
     }
 
     static void Fresh<T>(T instance) where T : new()
@@ -98,7 +96,7 @@ public class UpdateTests : IDisposable
         Start();
         StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
 
-        Assert.Equal(new[] { "/ver/And/auditVersion.txt", "/res/And/split.upk1", "/ver/And/versionData.txt", "/res/And/update.upk0" }, _cdn.Paths());
+        Assert.Equal(new[] { "/ver/And/auditVersion.txt", "/res/And/split.upk1", "/ver/And/versionData.txt", "/res/And/update.upk0" }, Paths());
         Assert.Equal("1|", Cached("versionData"));
         Assert.True(File.Exists(Path.Combine(_dir, "cache/Texture/bg_split.unity3d")));
         Assert.False(File.Exists(Path.Combine(_dir, "cache/update.upk0")));
@@ -108,7 +106,7 @@ public class UpdateTests : IDisposable
 
         Start();
         StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
-        Assert.Equal(new[] { "/ver/And/auditVersion.txt", "/ver/And/versionData.txt" }, _cdn.Paths());
+        Assert.Equal(new[] { "/ver/And/auditVersion.txt", "/ver/And/versionData.txt" }, Paths());
         Assert.Equal(1, AssetsBehaviour.instance.GetLocalUpdateVer());
     }
 
@@ -118,7 +116,7 @@ public class UpdateTests : IDisposable
         byte[] big = Zip("Sound/big.unity3d", new byte[600 * 1024]);
         _cdn.Files["/res/And/update.upk1"] = big;
         _cdn.Files["/ver/And/versionData.txt"] = Encoding.UTF8.GetBytes("appVersion=1\nappShowVersion=1.0.0\nupdateVersion=2\nupdateShowVersion=1.0.0.2\n1="
-            + _cdn.Size("/res/And/update.upk0") + "\n2=" + big.Length + "\n");
+            + Size("/res/And/update.upk0") + "\n2=" + big.Length + "\n");
         Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
         Start();
         StepUntil(() => Shown("UI_LoadConfirmPanel2") != null);
@@ -126,11 +124,11 @@ public class UpdateTests : IDisposable
         GameObject confirm = Shown("UI_LoadConfirmPanel2");
         Assert.Equal("Download resources", Text(confirm, "txt_title"));
         Assert.Equal("Resources to download: 0.59MB", Text(confirm, "txt_label"));
-        Assert.DoesNotContain("/res/And/update.upk0", _cdn.Paths());
+        Assert.DoesNotContain("/res/And/update.upk0", Paths());
         Tap(confirm, "btn_ok");
         StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
 
-        List<string> paths = _cdn.Paths();
+        List<string> paths = Paths();
         Assert.True(paths.IndexOf("/res/And/update.upk0") < paths.IndexOf("/res/And/update.upk1"));
         Assert.Equal("2|", Cached("versionData"));
         Assert.Equal(600 * 1024, new FileInfo(Path.Combine(_dir, "cache/Sound/big.unity3d")).Length);
@@ -145,8 +143,8 @@ public class UpdateTests : IDisposable
         StepUntil(() => Logged("Log Main\tfalse"));
 
         Assert.True(VersionMgr.instance.IsAudit());
-        Assert.Contains("/verAudit/And/versionData.txt", _cdn.Paths());
-        Assert.DoesNotContain("/ver/And/versionData.txt", _cdn.Paths());
+        Assert.Contains("/verAudit/And/versionData.txt", Paths());
+        Assert.DoesNotContain("/ver/And/versionData.txt", Paths());
     }
 
     [Fact]
@@ -155,7 +153,7 @@ public class UpdateTests : IDisposable
         Start("a", "dead", "ver");
         StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
         Assert.Equal(new[] { "/dead/And/auditVersion.txt", "/ver/And/auditVersion.txt", "/res/And/split.upk1", "/dead/And/versionData.txt",
-                             "/ver/And/versionData.txt", "/res/And/update.upk0" }, _cdn.Paths());
+                             "/ver/And/versionData.txt", "/res/And/update.upk0" }, Paths());
 
         _cdn.Down = true;
         Start("b");
@@ -183,8 +181,8 @@ public class UpdateTests : IDisposable
         Tap(confirm, "btn_ok");
         StepUntil(() => PlayerLoop.quitRequested);
         Assert.Equal("http://127.0.0.1/app.apk", Application.lastOpenedURL);
-        Assert.Contains("/ver/And/appUrlConfig.txt", _cdn.Paths());
-        Assert.DoesNotContain("/res/And/update.upk0", _cdn.Paths());
+        Assert.Contains("/ver/And/appUrlConfig.txt", Paths());
+        Assert.DoesNotContain("/res/And/update.upk0", Paths());
     }
 
     [Fact]
@@ -229,11 +227,15 @@ public class UpdateTests : IDisposable
 
         _cdn.Files["/res/And/update.upk1"] = Zip("Sound/new.unity3d", new byte[10]);
         _cdn.Files["/ver/And/versionData.txt"] = Encoding.UTF8.GetBytes("appVersion=1\nappShowVersion=1.0.0\nupdateVersion=2\nupdateShowVersion=1.0.0.2\n1="
-            + _cdn.Size("/res/And/update.upk0") + "\n2=" + _cdn.Size("/res/And/update.upk1") + "\n");
+            + Size("/res/And/update.upk0") + "\n2=" + Size("/res/And/update.upk1") + "\n");
         AssetsBehaviour.instance.RecheckUpdate(() => called++);
         StepUntil(() => File.Exists(Path.Combine(_dir, "cache/Sound/new.unity3d")) && Cached("versionData") == "2|");
         Assert.Equal(1, called);
     }
+
+    List<string> Paths() { lock (_cdn.Requests) return _cdn.Requests.FindAll(p => !p.StartsWith("/log/")); }
+
+    int Size(string path) { return _cdn.Read(path).Length; }
 
     static byte[] Zip(string name, byte[] data)
     {
@@ -242,69 +244,5 @@ public class UpdateTests : IDisposable
         using (Stream s = zip.CreateEntry(name, CompressionLevel.NoCompression).Open())
             s.Write(data, 0, data.Length);
         return m.ToArray();
-    }
-
-    // The CDN: stubs/Cdn/www, with files that a test puts in its place; a path under /dead/ is missing, and while
-    // Down every request fails.
-    sealed class TestCdn : IDisposable
-    {
-        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
-        public readonly List<string> Requests = new List<string>();
-        public volatile bool Down;
-        public readonly string Url;
-        readonly string _www = Path.Combine(Player.FindDataFolder(), "..", "stubs", "Cdn", "www");
-        readonly HttpListener _listener = new HttpListener();
-
-        public TestCdn()
-        {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            Url = "http://127.0.0.1:" + port + "/";
-            _listener.Prefixes.Add(Url);
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        public List<string> Paths()
-        {
-            lock (Requests) return Requests.FindAll(p => !p.StartsWith("/log/"));
-        }
-
-        public int Size(string path) { return Read(path).Length; }
-
-        byte[] Read(string path)
-        {
-            byte[] data;
-            lock (Files) if (Files.TryGetValue(path, out data)) return data;
-            string file = Path.Combine(_www, path.TrimStart('/'));
-            return File.Exists(file) ? File.ReadAllBytes(file) : null;
-        }
-
-        void Serve()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext c;
-                try { c = _listener.GetContext(); } catch (Exception) { return; }
-                string path = c.Request.Url.AbsolutePath;
-                lock (Requests) Requests.Add(path);
-                byte[] data = Down ? null : Read(path);
-                try
-                {
-                    c.Response.StatusCode = Down ? 503 : data == null ? 404 : 200;
-                    if (data != null)
-                    {
-                        c.Response.ContentLength64 = data.Length;
-                        c.Response.OutputStream.Write(data, 0, data.Length);
-                    }
-                    c.Response.Close();
-                }
-                catch (Exception) { }
-            }
-        }
-
-        public void Dispose() { _listener.Close(); }
     }
 }

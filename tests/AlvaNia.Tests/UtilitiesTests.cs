@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using AlvaNia.Utils;
 using UnityEngine;
@@ -14,7 +12,7 @@ using Xunit;
 public class UtilitiesTests : IDisposable
 {
     readonly string _persistent = Path.Combine(Path.GetTempPath(), "alvania-util-" + Guid.NewGuid().ToString("N"));
-    readonly LocalWeb _web = new LocalWeb();
+    readonly RangeServer _web = new RangeServer(null);
 
     public UtilitiesTests()
     {
@@ -34,7 +32,7 @@ public class UtilitiesTests : IDisposable
     {
         GameObject main = new GameObject("Main");
         main.SetActive(false);
-        main.AddComponent<GameConfig>().platformData = new PlatformData { host = _web.root, webUrl = _web.root + "res", versionUrl = _web.root + "ver" };
+        main.AddComponent<GameConfig>().platformData = new PlatformData { host = _web.url, webUrl = _web.url + "res", versionUrl = _web.url + "ver" };
         main.AddComponent<Engine>();
         main.SetActive(true);
     }
@@ -116,12 +114,12 @@ public class UtilitiesTests : IDisposable
     public void ForbidStringLoadsPatternsAfterTheFirstCommaAndKeepsThemOnAFailedDownload()
     {
         BootConfig();
-        _web.files["/forbid.txt"] = "1,ba+d\r\nnocomma\n2,x,y\r\n";
+        _web.Files["/forbid.txt"] = Encoding.UTF8.GetBytes("1,ba+d\r\nnocomma\n2,x,y\r\n");
         ForbidString forbid = new ForbidString();
         Assert.False(forbid.IsForbid("baad"));
 
-        forbid.ReqForbidConfig(_web.root + "forbid.txt");
-        forbid.ReqForbidConfig(_web.root + "forbid.txt");
+        forbid.ReqForbidConfig(_web.url + "forbid.txt");
+        forbid.ReqForbidConfig(_web.url + "forbid.txt");
         Assert.True(TickManager.GetIns().IsRegister(forbid));
         StepUntil(() => !TickManager.GetIns().IsRegister(forbid));
         Assert.Equal(1, _web.Count("/forbid.txt"));
@@ -131,7 +129,7 @@ public class UtilitiesTests : IDisposable
         Assert.False(forbid.IsForbid("nocomma"));
         Assert.False(forbid.IsForbid("2"));
 
-        forbid.ReqForbidConfig(_web.root + "gone.txt");
+        forbid.ReqForbidConfig(_web.url + "gone.txt");
         StepUntil(() => !TickManager.GetIns().IsRegister(forbid));
         Assert.True(forbid.IsForbid("bad"));
     }
@@ -140,8 +138,8 @@ public class UtilitiesTests : IDisposable
     public void VersionManagerLoadsVersionThenDownloadsANewerConfigAndCachesIt()
     {
         BootConfig();
-        _web.files["/res/version.txt"] = "{\"version\":\"1.0.1\",\"language\":\"cn\",\"os\":\"and\",\"other\":[{\"key\":\"k\",\"value\":\"v\"}]}";
-        _web.files["/res/config.txt"] = "{\"version\":\"1.0.1\",\"bundles\":[{\"id\":\"ui\",\"url\":\"u\",\"level\":0,\"size\":10}]}";
+        _web.Files["/res/version.txt"] = Encoding.UTF8.GetBytes("{\"version\":\"1.0.1\",\"language\":\"cn\",\"os\":\"and\",\"other\":[{\"key\":\"k\",\"value\":\"v\"}]}");
+        _web.Files["/res/config.txt"] = Encoding.UTF8.GetBytes("{\"version\":\"1.0.1\",\"bundles\":[{\"id\":\"ui\",\"url\":\"u\",\"level\":0,\"size\":10}]}");
         List<string> calls = new List<string>();
 
         VersionManager.instance.LoadVersion(() => calls.Add("version"), () => calls.Add("version error"));
@@ -167,7 +165,7 @@ public class UtilitiesTests : IDisposable
     public void VersionManagerTakesThePackagedConfigWhenNotOlderAndReportsAFailedVersion()
     {
         BootConfig();
-        _web.files["/res/version.txt"] = "{\"version\":\"1.0.0\"}";
+        _web.Files["/res/version.txt"] = Encoding.UTF8.GetBytes("{\"version\":\"1.0.0\"}");
         List<string> calls = new List<string>();
         VersionManager.instance.LoadVersion(() => calls.Add("version"), () => calls.Add("version error"));
         StepUntil(() => calls.Count == 1);
@@ -177,7 +175,7 @@ public class UtilitiesTests : IDisposable
         Assert.Equal(0, _web.Count("/res/config.txt"));
         Assert.Empty(VersionManager.instance.shouldLoadBundles);
 
-        _web.files.Remove("/res/version.txt");
+        _web.Files.Remove("/res/version.txt");
         VersionManager.instance.LoadVersion(() => calls.Add("version"), () => calls.Add("version error"));
         StepUntil(() => calls.Count == 3);
         Assert.Equal("version error", calls[2]);
@@ -188,11 +186,11 @@ public class UtilitiesTests : IDisposable
     {
         BootConfig();
         string a = Guid.NewGuid().ToString("N"), b = Guid.NewGuid().ToString("N");
-        _web.files["/" + a] = "aaaa";
+        _web.Files["/" + a] = Encoding.UTF8.GetBytes("aaaa");
         List<VersionBundle> bundles = new List<VersionBundle>
         {
-            new VersionBundle { id = a, url = _web.root + a, size = 100 },
-            new VersionBundle { id = b, url = _web.root + b, size = 300 },
+            new VersionBundle { id = a, url = _web.url + a, size = 100 },
+            new VersionBundle { id = b, url = _web.url + b, size = 300 },
         };
         List<string> calls = new List<string>();
 
@@ -204,7 +202,7 @@ public class UtilitiesTests : IDisposable
         Assert.False(loaders[b].isLoadComplete);
         Assert.Same(bundles[1], loaders[b].versionBundle);
 
-        _web.files["/" + b] = "bbbb";
+        _web.Files["/" + b] = Encoding.UTF8.GetBytes("bbbb");
         BundleManager.instance.Loads(bundles, () => calls.Add("complete"), () => calls.Add("error"));
         StepUntil(() => calls.Count == 2);
         Assert.Equal("complete", calls[1]);
@@ -229,49 +227,5 @@ public class UtilitiesTests : IDisposable
         Assert.Equal(2, info.ToDic().Count);
         Assert.Equal("m3", copy.ToDic()["MAIN/config"]);
         Assert.Equal(3, copy.ToDic().Count);
-    }
-
-    // A small HTTP server on 127.0.0.1 and a free port: serves the texts in files by path, 404 for others,
-    // and counts the requests per path.
-    sealed class LocalWeb : IDisposable
-    {
-        public readonly Dictionary<string, string> files = new Dictionary<string, string>();
-        public readonly string root;
-        readonly Dictionary<string, int> _counts = new Dictionary<string, int>();
-        readonly HttpListener _listener = new HttpListener();
-
-        public LocalWeb()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            root = "http://127.0.0.1:" + port + "/";
-            _listener.Prefixes.Add(root);
-            _listener.Start();
-            _listener.BeginGetContext(OnRequest, null);
-        }
-
-        public int Count(string path)
-        {
-            lock (_counts) { int n; return _counts.TryGetValue(path, out n) ? n : 0; }
-        }
-
-        void OnRequest(IAsyncResult ar)
-        {
-            HttpListenerContext ctx;
-            try { ctx = _listener.EndGetContext(ar); _listener.BeginGetContext(OnRequest, null); }
-            catch (Exception) { return; }
-            string path = ctx.Request.Url.AbsolutePath;
-            lock (_counts) _counts[path] = Count(path) + 1;
-            string text;
-            lock (files) files.TryGetValue(path, out text);
-            byte[] body = Encoding.UTF8.GetBytes(text ?? "not found");
-            ctx.Response.StatusCode = text == null ? 404 : 200;
-            ctx.Response.OutputStream.Write(body, 0, body.Length);
-            ctx.Response.Close();
-        }
-
-        public void Dispose() { _listener.Close(); }
     }
 }
