@@ -202,10 +202,10 @@ public class DownloadTests : IDisposable
         DownloadManager.instance.Init();
         try
         {
-            // Progress goes to the record of the URL being downloaded now, and arrives from the thread pool:
-            // the next URL is queued once this one's record is full.
+            // Progress goes to the record of the URL being downloaded now, and arrives from the thread pool in no
+            // fixed order: the next URL is queued once this one has called back and its record has the total.
             DownloadManager.instance.Download(url, ok => { lock (calls) calls.Add(ok); });
-            Assert.True(WaitFor(() => DownloadManager.instance.GetDownloadData(url).bytesReceived == _data.Length));
+            Assert.True(WaitFor(() => calls.Count == 1 && DownloadManager.instance.GetDownloadData(url).totalBytesToReceive == _data.Length));
             DownloadManager.instance.Download(_server.url + "missing.bin", ok => missing = ok);
             Assert.True(WaitFor(() => missing != null));
         }
