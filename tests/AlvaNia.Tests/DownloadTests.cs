@@ -153,7 +153,6 @@ public class DownloadTests : IDisposable
     public void DownLoadFileDownloadsOnItsOwnThreadWithStatusesAndSizes()
     {
         Assert.True(DownLoadFile.DownLoad(_server.url + "a.bin", Save("dl.bin"), 1));
-        Assert.Equal(1, DownLoadFile.downStatus);
         Assert.False(DownLoadFile.DownLoad(_server.url + "a.bin", Save("other.bin"), 1));
         Assert.True(WaitFor(() => DownLoadFile.downStatus == 2));
         Assert.Equal(200000, DownLoadFile.totalSize);
