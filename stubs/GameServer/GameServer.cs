@@ -175,14 +175,14 @@ public class GameServer
             }
             return MessagePackObject.Pack(reply);
         }
-        string json = JsonText(body);
-        return json != null ? MessagePackObject.Pack(Plain(JToken.Parse(json))) : body;
+        JToken json = Json(body);
+        return json != null ? MessagePackObject.Pack(Plain(json)) : body;
     }
 
     /// <summary>
-    /// The body as text when it is a JSON object or array (what the client's SendString sends), else null.
+    /// The body read as JSON when it is a JSON object or array (what the client's SendString sends), else null.
     /// </summary>
-    private static string JsonText(byte[] body)
+    private static JToken Json(byte[] body)
     {
         string text = Encoding.UTF8.GetString(body).Trim();
         if (!text.StartsWith("{") && !text.StartsWith("["))
@@ -191,8 +191,7 @@ public class GameServer
         }
         try
         {
-            JToken.Parse(text);
-            return text;
+            return JToken.Parse(text);
         }
         catch (Newtonsoft.Json.JsonReaderException)
         {
@@ -225,10 +224,10 @@ public class GameServer
 
     private static string Describe(byte[] body)
     {
-        string json = JsonText(body);
+        JToken json = Json(body);
         if (json != null)
         {
-            return json;
+            return json.ToString(Newtonsoft.Json.Formatting.None);
         }
         try
         {
