@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using Core;
@@ -128,14 +130,15 @@ public class AssetTests : IDisposable
         Assert.Null(Entry("Lua/Lua"));
 
         am.UnloadAll();
-        string names = "";
+        var names = new List<string>();
         am.GetAsset<UnityEngine.Object>("Lua/Lua", AssetType.lua);
-        am.GetAssetAsync<UnityEngine.Object>("Lua/Lua", AssetType.lua, o => names += o.name);
-        am.GetAssetAsync<GameObject>("MAIN/Packed", AssetType.def, o => names += o.name);
-        am.GetAssetAsync<GameObject>("GUI/Upd", AssetType.def, o => names += o.name);
-        am.GetAssetAsync<Texture>("Texture/t1", AssetType.texture, o => names += o.name);
+        am.GetAssetAsync<UnityEngine.Object>("Lua/Lua", AssetType.lua, o => names.Add(o.name));
+        am.GetAssetAsync<GameObject>("MAIN/Packed", AssetType.def, o => names.Add(o.name));
+        am.GetAssetAsync<GameObject>("GUI/Upd", AssetType.def, o => names.Add(o.name));
+        am.GetAssetAsync<Texture>("Texture/t1", AssetType.texture, o => names.Add(o.name));
         FramesUntil(() => am.loadingCount == 0);
-        Assert.Equal("GlobalPackedUpdt1", names);
+        // The bundles load on their own threads, so the callbacks come in no fixed order.
+        Assert.Equal(new[] { "Global", "Packed", "Upd", "t1" }, names.OrderBy(n => n, StringComparer.Ordinal));
 
         // CheckClearMirror frees a texture bundle's data after its steps and keeps the texture.
         Assert.NotNull(am.GetAssetsAB("Texture/t1"));
