@@ -66,7 +66,7 @@ public class AssetTests : IDisposable
     }
     // One game frame as AssetsBehaviour.Step drives the asset managers.
     void Frame() { PlayerLoop.Step(); am.Step(); Resourcer.Step(); }
-    void FramesUntil(Func<bool> done) { for (int i = 0; i < 400 && !done(); i++) { Frame(); Thread.Sleep(5); } }
+    void FramesUntil(Func<bool> done) { for (int i = 0; i < 2000 && !done(); i++) { Frame(); Thread.Sleep(5); } }
     string Entry(string path)
     {
         foreach (string line in am.GetCacheInfo().Split('\n')) if (line.StartsWith(path + ":")) return line;

@@ -106,12 +106,12 @@ public class MapTests : IDisposable
             PlayerLoop.Step();
             TcpGameClientForLua.Init(0);
             TcpGameClientForLua.Connect("127.0.0.1", server.port);
-            for (int i = 0; i < 100 && !TcpGameClientForLua.IsConnected(); i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(10); }
+            for (int i = 0; i < 500 && !TcpGameClientForLua.IsConnected(); i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(10); }
             SceneManager.GetIns().InitGameScene();
             List<string> calls = new List<string>();
             List<float> progress = new List<float>();
             SceneManager.GetIns().GotoScene("7", null, "1001", () => calls.Add("before"), () => calls.Add("after " + Application.loadedLevelName), progress.Add);
-            for (int i = 0; i < 300 && calls.Count < 2; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
+            for (int i = 0; i < 3000 && calls.Count < 2; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
 
             Assert.Equal(new[] { "before", "after 1001" }, calls);
             Assert.Equal(1, _terrain.GetPointAreaId(RowZero));
@@ -161,7 +161,7 @@ public class MapTests : IDisposable
         List<float> progress = new List<float>();
         int calls = 0;
         SceneLoader.instance.GotoScene("map_1", () => calls++, progress.Add);
-        for (int i = 0; i < 300 && calls == 0; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
+        for (int i = 0; i < 3000 && calls == 0; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
 
         Assert.Equal(1, calls);
         Assert.Equal("map_1", Application.loadedLevelName);

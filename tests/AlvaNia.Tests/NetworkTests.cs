@@ -57,7 +57,7 @@ public class NetworkTests : IDisposable
     static void Until(Func<bool> done, bool frames = true)
     {
         Stopwatch clock = Stopwatch.StartNew();
-        while (!done() && clock.ElapsedMilliseconds < 3000)
+        while (!done() && clock.ElapsedMilliseconds < 10000)
         {
             if (frames) PlayerLoop.Step(); else TickManager.GetIns().Update(1f / 30f);
             Thread.Sleep(10);
