@@ -137,7 +137,7 @@ public class AssetTests : IDisposable
         am.GetAssetAsync<GameObject>("GUI/Upd", AssetType.def, o => names.Add(o.name));
         am.GetAssetAsync<Texture>("Texture/t1", AssetType.texture, o => names.Add(o.name));
         FramesUntil(() => am.loadingCount == 0);
-        // The bundles load on their own threads, so the callbacks come in no fixed order.
+        // A bundle from an updated path loads through WWW on its own thread, so the callbacks come in no fixed order.
         Assert.Equal(new[] { "Global", "Packed", "Upd", "t1" }, names.OrderBy(n => n, StringComparer.Ordinal));
 
         // CheckClearMirror frees a texture bundle's data after its steps and keeps the texture.
