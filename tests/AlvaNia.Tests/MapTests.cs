@@ -41,12 +41,30 @@ public class MapTests : IDisposable
         Assert.Equal(0, numbers.Length % 3);
         Assert.Equal("50,0,450", string.Join(",", numbers, numbers.Length - 3, 3));
         Assert.Contains("650,0,250", path);
+        // The straight line from beside the wall's end cuts its last cell (2,5): the path turns in the gap.
+        Vector3 wallEnd = new Vector3(5.5f, 0, 1.5f);
+        string corner = _terrain.FindPath(wallEnd, new Vector3(6.5f, 0, 3.5f));
+        Assert.Equal("650,0,250,650,0,350", corner);
+        AssertNoLegCrossesABlockedCell(RowZero, path);
+        AssertNoLegCrossesABlockedCell(wallEnd, corner);
 
         _terrain.ChangeObstacleState(1, true);
         Assert.Equal("", _terrain.FindPath(RowZero, BehindWall));
         Assert.False(_terrain.IsWalkable(new Vector3(6.5f, 0, 2.5f)));
         _terrain.ChangeObstacleState(1, false);
         Assert.Equal(path, _terrain.FindPath(RowZero, BehindWall));
+    }
+
+    // Samples each leg of a FindPath answer ("x,0,z" in hundredths) off the cell corners, which a leg may touch.
+    void AssertNoLegCrossesABlockedCell(Vector3 from, string path)
+    {
+        string[] n = path.Split(',');
+        for (int i = 0; i < n.Length; i += 3)
+        {
+            Vector3 to = new Vector3(int.Parse(n[i]) / 100f, 0, int.Parse(n[i + 2]) / 100f);
+            for (int s = 0; s < 200; s++) Assert.True(_terrain.IsWalkable(Vector3.Lerp(from, to, (s + 0.37f) / 200)), from + " -> " + to);
+            from = to;
+        }
     }
 
     [Fact]

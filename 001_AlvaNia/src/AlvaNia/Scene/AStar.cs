@@ -192,6 +192,11 @@ namespace AlvaNia.Scene
           list.Add(endNode.point);
         }
       }
+      // A two-node path never enters the loop: its end node is the one waypoint.
+      if (num == 1)
+      {
+        list.Add(path[0].point);
+      }
       return list;
     }
 

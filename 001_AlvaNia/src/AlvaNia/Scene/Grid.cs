@@ -177,15 +177,28 @@ namespace AlvaNia.Scene {
         public bool isBalkPath(GridNode start, GridNode end) {
             int dRow = end.row - start.row;
             int dCol = end.col - start.col;
-            int steps = Math.Max(Math.Abs(dRow), Math.Abs(dCol));
-            for (int i = 0; i <= steps; i++) {
-                float t = steps == 0 ? 0f : (float)i / steps;
-                GridNode node = getNodeBy(Mathf.RoundToInt(start.row + dRow * t), Mathf.RoundToInt(start.col + dCol * t));
+            int row = start.row;
+            int col = start.col;
+            // A grid walk along the line between the cell centres: each step goes into the cell whose border the
+            // line crosses first, or diagonally where it passes a corner, which only touches the cells beside it.
+            while (true) {
+                GridNode node = getNodeBy(row, col);
                 if (node == null || !node.walkable) {
                     return true;
                 }
+                if (row == end.row && col == end.col) {
+                    return false;
+                }
+                // The share of the line at which it crosses the current cell's next row border and next column border.
+                float tRow = dRow == 0 ? float.MaxValue : (row - start.row + 0.5f * Math.Sign(dRow)) / dRow;
+                float tCol = dCol == 0 ? float.MaxValue : (col - start.col + 0.5f * Math.Sign(dCol)) / dCol;
+                if (tRow <= tCol) {
+                    row += Math.Sign(dRow);
+                }
+                if (tCol <= tRow) {
+                    col += Math.Sign(dCol);
+                }
             }
-            return false;
         }
 
         /// <summary>
