@@ -161,6 +161,16 @@ public class MapTests : IDisposable
         Assert.Equal("1001", Application.loadedLevelName);
         Assert.Equal(100, progress.Count);
         Assert.Equal(1f, progress[99]);
+
+        // GameConfig.Awake turns useLight off; with it on, the light comes from Prefabs/Others and switches.
+        GameConfig.instance.useLight = true;
+        SceneLoader.instance.SetLightActive(true);
+        Light light = UnityEngine.Object.FindObjectOfType<Light>();
+        Assert.Equal(LightType.Directional, light.type);
+        SceneLoader.instance.SetLightActive(false);
+        Assert.False(light.gameObject.activeSelf);
+        SceneLoader.instance.SetLightActive(true);
+        Assert.True(light.gameObject.activeSelf);
     }
 
     [Fact]
