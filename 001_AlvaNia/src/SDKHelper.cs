@@ -148,6 +148,7 @@ public class SDKHelper : MonoBehaviour
 			_PaySuccess();
 			break;
 		case MSG_PAY_FAIL:
+			_PayFail();
 			break;
 		case MSG_LOGIN_OUT:
 			break;
@@ -194,6 +195,14 @@ public class SDKHelper : MonoBehaviour
 		{
 			_paySuccess();
 			
+		}
+	}
+
+	public void _PayFail()
+	{
+		if (_payFail != null)
+		{
+			_payFail();
 		}
 	}
 

@@ -75,11 +75,10 @@ public class SdkTests : IDisposable
 
         List<string> paid = new List<string>();
         sdk.Pay("item=1", () => paid.Add("success"), () => paid.Add("fail"));
-        Assert.DoesNotContain("success", paid);
-        Assert.Contains("Log OnMessage:payFail", _log);
+        Assert.Equal(new[] { "fail" }, paid);
         AndroidActivity.current.paid = true;
         sdk.Pay("item=1", () => paid.Add("success"), () => paid.Add("fail"));
-        Assert.Contains("success", paid);
+        Assert.Equal(new[] { "fail", "success" }, paid);
 
         Escape();
         Assert.Contains("Log UIHelper.KeyDown\t27", _log);
