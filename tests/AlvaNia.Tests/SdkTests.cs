@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Job 10: the platform SDK (SDKHelper, SDKFactory, the helpers over the Android activity stand-in), the exit panel
+// Job 10: the platform SDK (SDKHelper, SDKFactory, the helpers over the Android activity and iOS native stand-ins), the exit panel
 // and the Escape key, and the logs.
 public class SdkTests : IDisposable
 {
@@ -189,6 +189,23 @@ public class SdkTests : IDisposable
         Assert.Equal(3f, sdk.GetSignalStrength());
         Application.internetReachability = NetworkReachability.NotReachable;
         Assert.Equal(0f, sdk.GetSignalStrength());
+    }
+
+    [Fact]
+    public void IPhonePlayerHelperStartsAndReadsBatteryAndSignalFromTheNativeSide()
+    {
+        SDKHelper sdk = Boot(RuntimePlatform.IPhonePlayer, PlatformDataEnum.dorleVexIOSRelease);
+        Assert.IsType<DorleVexIOSHelper>(sdk.sdkParent);
+        IOSNative.SetiOSBatteryLevel(0.25f);
+        IOSNative.SetStrengthSignal(3);
+        IOSNative.SetStrengthSignal2(2);
+        Assert.Equal(25f, sdk.GetBatteryLevel());
+        Assert.Equal(2f, sdk.GetSignalStrength());
+        Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+        Assert.Equal(3f, sdk.GetSignalStrength());
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Assert.Equal(0f, sdk.GetSignalStrength());
+        Assert.DoesNotContain(_log, l => l.StartsWith("Exception"));
     }
 
     [Fact]
