@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Job 10: the platform SDK (SDKHelper, SDKFactory, the helpers over the Android activity stand-in), the exit panel
+// Job 10: the platform SDK (SDKHelper, SDKFactory, the helpers over the Android activity and iOS native stand-ins), the exit panel
 // and the Escape key, and the logs.
 public class SdkTests : IDisposable
 {
@@ -75,11 +75,10 @@ public class SdkTests : IDisposable
 
         List<string> paid = new List<string>();
         sdk.Pay("item=1", () => paid.Add("success"), () => paid.Add("fail"));
-        Assert.DoesNotContain("success", paid);
-        Assert.Contains("Log OnMessage:payFail", _log);
+        Assert.Equal(new[] { "fail" }, paid);
         AndroidActivity.current.paid = true;
         sdk.Pay("item=1", () => paid.Add("success"), () => paid.Add("fail"));
-        Assert.Contains("success", paid);
+        Assert.Equal(new[] { "fail", "success" }, paid);
 
         Escape();
         Assert.Contains("Log UIHelper.KeyDown\t27", _log);
@@ -190,6 +189,23 @@ public class SdkTests : IDisposable
         Assert.Equal(3f, sdk.GetSignalStrength());
         Application.internetReachability = NetworkReachability.NotReachable;
         Assert.Equal(0f, sdk.GetSignalStrength());
+    }
+
+    [Fact]
+    public void IPhonePlayerHelperStartsAndReadsBatteryAndSignalFromTheNativeSide()
+    {
+        SDKHelper sdk = Boot(RuntimePlatform.IPhonePlayer, PlatformDataEnum.dorleVexIOSRelease);
+        Assert.IsType<DorleVexIOSHelper>(sdk.sdkParent);
+        IOSNative.SetiOSBatteryLevel(0.25f);
+        IOSNative.SetStrengthSignal(3);
+        IOSNative.SetStrengthSignal2(2);
+        Assert.Equal(25f, sdk.GetBatteryLevel());
+        Assert.Equal(2f, sdk.GetSignalStrength());
+        Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+        Assert.Equal(3f, sdk.GetSignalStrength());
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Assert.Equal(0f, sdk.GetSignalStrength());
+        Assert.DoesNotContain(_log, l => l.StartsWith("Exception"));
     }
 
     [Fact]
