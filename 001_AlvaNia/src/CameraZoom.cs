@@ -89,6 +89,62 @@ public class CameraZoom : MonoBehaviour
 
     void Update()
     {
+        if (Input.touchCount == 0)
+        {
+            // Every finger has lifted: the next touch starts a new gesture.
+            if (!cleared)
+            {
+                Clear();
+            }
+            return;
+        }
+        cleared = false;
+
+        Touch touch1 = Input.GetTouch(0);
+        if (touch1.phase == TouchPhase.Began)
+        {
+            // A gesture whose first finger lands on the UI belongs to the UI until the fingers lift;
+            // only one that begins with one finger can drag.
+            if (UICamera.isOverUI)
+            {
+                _overUI = true;
+            }
+            _rotateTouch1 = Input.touchCount == 1;
+        }
+        if (_overUI)
+        {
+            return;
+        }
+
+        if (Input.touchCount >= 2)
+        {
+            // Pinch: the distance between the two fingers. Its first frame only records the start, and
+            // once a second finger has joined, no drag turns the camera until the fingers lift.
+            _rotateTouch2 = true;
+            point1 = touch1.position;
+            point2 = Input.GetTouch(1).position;
+            float mag = Vector3.Distance(point1, point2);
+            if (_lastMag == 0)
+            {
+                _lastMag = mag;
+            }
+            else if (mag != _lastMag)
+            {
+                UpdateZoom(mag);
+            }
+        }
+        else if (_rotateTouch1 && !_rotateTouch2)
+        {
+            // One-finger drag: turns by its x, counted from the x where the drag began.
+            if (_rotationPosX == float.MinValue)
+            {
+                _rotationPosX = touch1.position.x;
+            }
+            else if (touch1.position.x != _rotationPosX)
+            {
+                UpdateRotation(touch1.position.x);
+            }
+        }
     }
 
     private void UpdateZoom(float mag)

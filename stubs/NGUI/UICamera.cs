@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera: the UI event camera; here only its delegate types and touch record.
+// Stand-in for NGUI's UICamera: the UI event camera; here only its delegate types, touch record and isOverUI.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -9,6 +9,12 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
     }
+
+    /// <summary>
+    /// Whether the mouse or a touch is over a UI object: nothing is hit-tested here, so it answers what the host
+    /// or a test sets.
+    /// </summary>
+    public static bool isOverUI { get; set; }
 
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);

@@ -21,6 +21,8 @@ public class CameraTests : IDisposable
     public void Dispose()
     {
         Application.logMessageReceived -= OnLog;
+        Input.ResetInput();
+        UICamera.isOverUI = false;
         CameraActiveMgr.Clear();
         CameraActiveMgr.maxActive = 512;
         PlayerLoop.Reset();
@@ -86,6 +88,36 @@ public class CameraTests : IDisposable
         zoom.SendMessage("UpdateZoom", -90f);
         Assert.Equal(15.7f, config.cameraDistance, 3);
         Assert.Equal(36.7f, config.cameraAngle, 3);
+    }
+
+    static Touch Finger(float x, TouchPhase phase) { return new Touch { position = new Vector2(x, 0), phase = phase }; }
+
+    [Fact]
+    public void APinchAndADragThroughInputZoomAndTurnTheCamera()
+    {
+        GameObject zoom;
+        GameConfig config = BootWithZoom(out zoom);
+
+        // Fingers 100 apart, then 110: a spread of 10 (14 -> 12.7, 34 -> 32.7).
+        Input.SetTouches(Finger(0, TouchPhase.Began), Finger(100, TouchPhase.Began));
+        PlayerLoop.Step();
+        Input.SetTouches(Finger(0, TouchPhase.Moved), Finger(110, TouchPhase.Moved));
+        PlayerLoop.Step();
+        Assert.Equal(12.7f, config.cameraDistance, 3);
+        Assert.Equal(32.7f, config.cameraAngle, 3);
+
+        // A drag from x 200 to 250 turns by 50 * 0.2; one that begins over the UI turns nothing.
+        foreach (bool overUI in new[] { false, true })
+        {
+            Input.SetTouches();
+            PlayerLoop.Step();
+            UICamera.isOverUI = overUI;
+            Input.SetTouches(Finger(200, TouchPhase.Began));
+            PlayerLoop.Step();
+            Input.SetTouches(Finger(250, TouchPhase.Moved));
+            PlayerLoop.Step();
+            Assert.Equal(-35f, config.cameraLensRotation, 3);
+        }
     }
 
     [Fact]
