@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): the one frame driver. The host (stubs/Player) and the tests call
 // PlayerLoop.Step to advance Time and run the lifecycle: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate,
-// OnGUI, end-of-frame coroutines and the pending Destroy calls, in Unity's order.
+// the rendering of each enabled camera, OnGUI, end-of-frame coroutines and the pending Destroy calls, in Unity's order.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -166,6 +166,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(false);
             Each(live, "LateUpdate");
+            foreach (Camera camera in Camera.allCameras) camera.Render(); // enabled cameras, in depth order
             Each(live, "OnGUI");
             ResumeCoroutines(true);
             RunDestroys();

@@ -129,16 +129,17 @@ public class EffectTests : IDisposable
     }
 
     [Fact]
-    public void ParticleScalerWritesViewPositionAndSignedScaleWhenACameraRenders()
+    public void ParticleScalerWritesViewPositionAndSignedScaleWhenTheCamerasRender()
     {
-        Camera camera = MainCamera();
-        camera.transform.position = new Vector3(0, 0, -10);
+        // The booted game's cameras render each frame; the UI camera (depth 1) skips the default layer.
+        Player.Boot(true, PlatformDataEnum.thAndRelease, false);
+        Camera.main.transform.position = new Vector3(0, 0, -10);
         Renderer r = WithRenderer("particles");
         r.transform.position = new Vector3(1, 2, 3);
         r.transform.localScale = new Vector3(2, -1, 1);
         r.gameObject.AddComponent<ParticleScaler>();
 
-        camera.Render();
+        PlayerLoop.Step();
 
         Assert.True(Vector4.Distance(new Vector4(1, 2, -13, 0), r.sharedMaterial.GetVector("_Position")) < 1e-4f);
         Assert.Equal(new Vector4(2, 1, 1, 0), r.sharedMaterial.GetVector("_Scale"));
@@ -296,6 +297,10 @@ public class EffectTests : IDisposable
         widget.drawCall = new GameObject("dc").AddComponent<UIDrawCall>();
         widget.drawCall.renderQueue = 3300;
         UIUtil.SetEffectOrder(root, widget);
+        Assert.Equal(3301, child.sharedMaterial.renderQueue);
+        panel.sortingOrder = 5;
+        UIUtil.SetEffectByGo(root);
+        Assert.Equal(6, child.sortingOrder);
         Assert.Equal(3301, child.sharedMaterial.renderQueue);
 
         ParticleSystem a = new GameObject("a", typeof(ParticleSystem)).GetComponent<ParticleSystem>();

@@ -753,7 +753,8 @@ namespace Core.Utilities
 
         /// <summary>
         /// Renders effects one step above the nearest parent panel's sorting order, or at order 100
-        /// when there is no panel. This value is written as the render queue.
+        /// when there is no panel. This value is written as the sorting order of every renderer,
+        /// inactive children included.
         /// </summary>
         static public void SetEffectByGo(GameObject go)
         {
@@ -763,7 +764,10 @@ namespace Core.Utilities
             {
                 order = panel.sortingOrder + 1;
             }
-            SetEffectOrder(go, order);
+            foreach (Renderer renderer in go.GetComponentsInChildren<Renderer>(true))
+            {
+                renderer.sortingOrder = order;
+            }
         }
 
         static public void SetEffectOrder(GameObject go, UIWidget widget)
