@@ -30,7 +30,7 @@ public class LogPanel : MonoBehaviour {
 
     void _OnLogChange(string content)
     {
-
+        errorText.text += content;
     }
 
     public void ClearLog(GameObject go)

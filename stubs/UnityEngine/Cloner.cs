@@ -1,5 +1,6 @@
-// Stand-in for Unity's engine (UnityEngine): Instantiate's copy. Clones a tree with its component fields, remaps
-// references inside the tree to the copies, and calls ISerializationCallbackReceiver as Unity's serializer does.
+// Stand-in for Unity's engine (UnityEngine): Instantiate's copy. Clones a tree with its component fields (nested
+// [Serializable] class instances copied too), remaps references inside the tree to the copies, and calls
+// ISerializationCallbackReceiver as Unity's serializer does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,7 +28,7 @@ namespace UnityEngine
             Dictionary<object, object> map = new Dictionary<object, object>();
             foreach (ISerializationCallbackReceiver r in source.GetComponentsInChildren<ISerializationCallbackReceiver>(true)) r.OnBeforeSerialize();
             GameObject root = Build(source, map);
-            foreach (KeyValuePair<object, object> pair in map) CopyFields(pair.Key, pair.Value, map);
+            foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map)) CopyFields(pair.Key, pair.Value, map);
             root.name = source.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, false);
             if (position.HasValue) root.transform.position = position.Value;
@@ -95,6 +96,15 @@ namespace UnityEngine
             {
                 IList copy = (IList)Activator.CreateInstance(type);
                 foreach (object item in (IList)value) copy.Add(Remap(item, map));
+                return copy;
+            }
+            // A plain [Serializable] class instance (not a collection, string or delegate) is copied with its fields.
+            if (type.IsClass && !type.IsGenericType && type.IsSerializable && !(value is Delegate) && type.Assembly != typeof(object).Assembly)
+            {
+                if (map.TryGetValue(value, out mapped)) return mapped;
+                object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                map[value] = copy;
+                CopyFields(value, copy, map);
                 return copy;
             }
             return value;

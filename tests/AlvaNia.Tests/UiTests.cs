@@ -92,9 +92,7 @@ public class UiTests : IDisposable
         UIUtil.RestGrid(grid.gameObject);
         Assert.Equal(grid.cellWidth, grid.transform.GetChild(1).localPosition.x);
 
-        GameObject uiRoot = new GameObject("UIRootPrefab");
-        new GameObject("Camera", typeof(Camera), typeof(UICamera)).transform.parent = uiRoot.transform;
-        Assert.NotNull(UIUtil.GetMainUICamera());
+        Assert.Same(Scene.instance.uiCamera2D.GetComponent<UICamera>(), UIUtil.GetMainUICamera());
     }
 
     [Fact]
@@ -154,6 +152,8 @@ public class UiTests : IDisposable
         LogPanel log = go.GetComponent<LogPanel>();
         Assert.Contains("Error: boom one", log.errorText.text);
         Assert.Same(Scene.instance.uiLayer2DTop, go.transform.parent);
+        Debug.LogError("boom two");
+        Assert.Contains("Error: boom two", log.errorText.text);
 
         log.ClearLog(null);
         Assert.Equal("", log.errorText.text);
@@ -179,6 +179,7 @@ public class UiTests : IDisposable
 
         HReference reference = new GameObject("ref").AddComponent<HReference>();
         UILabel label = new GameObject("label").AddComponent<UILabel>();
+        label.transform.parent = reference.transform;
         reference.components = new List<HReference.ComponentPair> { new HReference.ComponentPair { key = "label", value = label } };
         reference.colors = new List<HReference.ColorPair>();
         reference.strings = new List<HReference.StringPair> { new HReference.StringPair { key = "s", value = "v" } };
@@ -190,5 +191,11 @@ public class UiTests : IDisposable
         Assert.Null(reference.GetStringByKey("missing"));
         Assert.Equal(1.5f, reference.GetFloatByKey("f"));
         Assert.Equal(0, reference.GetIntByKey("missing"));
+
+        // A copy's pairs are its own, and point into the copy.
+        HReference copy = UnityEngine.Object.Instantiate(reference);
+        copy.strings[0].value = "w";
+        Assert.Equal("v", reference.GetStringByKey("s"));
+        Assert.Same(copy.GetComponentInChildren<UILabel>(), copy.GetComponentByKey("label"));
     }
 }
