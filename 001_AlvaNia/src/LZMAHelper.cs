@@ -7,7 +7,7 @@ using SharpCompress.Compressors.LZMA;
 public class LZMAHelper
 {
     /// <summary>
-    /// Decodes src into the file outPath; its folder must exist.
+    /// Decodes src into the file outPath; its folder must exist. An original size of 0 gives an empty file.
     /// </summary>
     public static void DeCompress(byte[] src, string outPath)
     {
@@ -18,7 +18,10 @@ public class LZMAHelper
         using (LzmaStream lzma = new LzmaStream(properties, input, src.Length - 13, outSize))
         using (FileStream output = new FileStream(outPath, FileMode.Create))
         {
-            lzma.CopyTo(output);
+            if (outSize > 0)
+            {
+                lzma.CopyTo(output);
+            }
         }
     }
 }

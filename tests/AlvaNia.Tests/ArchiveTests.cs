@@ -196,6 +196,11 @@ public class ArchiveTests : IDisposable
         Assert.True(PackFolder.Pack2(_src, upk2, excludes, null) > 0);
         PackFolder.Unpack2(upk2, Path.Combine(_root, "unpacked2"), null, (bytes, path) => File.WriteAllBytes(path, bytes));
         Assert.Equal(Tree(_src), Tree(Path.Combine(_root, "unpacked2")));
+        // LZMA, with an empty file among them.
+        File.WriteAllBytes(Path.Combine(_src, "ui", "empty.ab"), new byte[0]);
+        Assert.True(PackFolder.Pack2(_src, upk2, excludes, Lzma) > 0);
+        PackFolder.Unpack2(upk2, Path.Combine(_root, "unpackedLzma"), null, LZMAHelper.DeCompress);
+        Assert.Equal(Tree(_src), Tree(Path.Combine(_root, "unpackedLzma")));
 
         string upk3 = Path.Combine(_root, "pack3", "data3.upk");
         size = PackFolder.Pack3(_src, upk3, excludes, Lz4);
@@ -256,15 +261,21 @@ public class ArchiveTests : IDisposable
         Assert.Equal(Tree(_src), Tree(bundles));
     }
 
-    [Fact]
-    public void LzmaHelperDecodesTheLzmaFileLayout()
+    // The LZMA SDK's .lzma layout that LZMAHelper reads.
+    static byte[] Lzma(byte[] plain)
     {
-        byte[] plain = Encoding.UTF8.GetBytes(string.Concat(Enumerable.Repeat("lzma stream ", 4000)));
         MemoryStream body = new MemoryStream();
         SharpCompress.Compressors.LZMA.LzmaStream encoder = new SharpCompress.Compressors.LZMA.LzmaStream(new SharpCompress.Compressors.LZMA.LzmaEncoderProperties(), false, body);
         encoder.Write(plain, 0, plain.Length);
         encoder.Close();
-        byte[] file = encoder.Properties.Concat(BitConverter.GetBytes((long)plain.Length)).Concat(body.ToArray()).ToArray();
+        return encoder.Properties.Concat(BitConverter.GetBytes((long)plain.Length)).Concat(body.ToArray()).ToArray();
+    }
+
+    [Fact]
+    public void LzmaHelperDecodesTheLzmaFileLayout()
+    {
+        byte[] plain = Encoding.UTF8.GetBytes(string.Concat(Enumerable.Repeat("lzma stream ", 4000)));
+        byte[] file = Lzma(plain);
         string outPath = Path.Combine(_root, "plain.txt");
         Directory.CreateDirectory(_root);
         LZMAHelper.DeCompress(file, outPath);
