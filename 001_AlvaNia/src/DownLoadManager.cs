@@ -78,19 +78,22 @@ public class DownloadManager {
     private void _OnUpdate()
     {
         while (_isAlive) {
-            // The lock is held while a download is handled, so Download calls from other threads
-            // wait until it returns.
+            // Only the dequeue holds the lock; the download runs outside it, so Download calls
+            // from other threads only queue and return.
+            string url = null;
             lock (_locker) {
                 if (_queue.Count > 0) {
-                    string url = _queue.Dequeue ();
-                    try
-                    {
-                        _OnDownloadFile (url);
+                    url = _queue.Dequeue ();
+                }
+            }
+            if (url != null) {
+                try
+                {
+                    _OnDownloadFile (url);
 
-                    }catch(Exception ex)
-                    {
-                        UnityEngine.Debug.LogError(ex.Message);
-                    }
+                }catch(Exception ex)
+                {
+                    UnityEngine.Debug.LogError(ex.Message);
                 }
             }
             Thread.Sleep (1);
@@ -117,19 +120,24 @@ public class DownloadManager {
     {
         // Removing the callback after invoking it lets the same URL be requested again. Success
         // means not cancelled and no error.
+        // The lock keeps Download's changes to the tables apart from the transfer's callbacks.
         _sw.Reset ();
-        if (_callbacks.ContainsKey (_currDownloadFile)) {
-            _callbacks [_currDownloadFile].Invoke (!e.Cancelled && e.Error == null);
-            _callbacks.Remove (_currDownloadFile);
+        lock (_locker) {
+            if (_callbacks.ContainsKey (_currDownloadFile)) {
+                _callbacks [_currDownloadFile].Invoke (!e.Cancelled && e.Error == null);
+                _callbacks.Remove (_currDownloadFile);
+            }
         }
     }
 
     private void _ProgressChanged(object sender, DownloadProgressChangedEventArgs e)
     {
-        if (_downloadDatas.ContainsKey (_currDownloadFile)) {
-            _downloadDatas [_currDownloadFile].bytesReceived = e.BytesReceived;
-            _downloadDatas [_currDownloadFile].totalBytesToReceive = e.TotalBytesToReceive;
-            _downloadDatas [_currDownloadFile].progressPercentage = e.ProgressPercentage;
+        lock (_locker) {
+            if (_downloadDatas.ContainsKey (_currDownloadFile)) {
+                _downloadDatas [_currDownloadFile].bytesReceived = e.BytesReceived;
+                _downloadDatas [_currDownloadFile].totalBytesToReceive = e.TotalBytesToReceive;
+                _downloadDatas [_currDownloadFile].progressPercentage = e.ProgressPercentage;
+            }
         }
     }
 

@@ -201,11 +201,14 @@ public class DownloadTests : IDisposable
         DownloadManager.instance.Init();
         try
         {
-            // Progress goes to the record of the URL being downloaded now, and arrives from the thread pool in no
-            // fixed order: the next URL is queued once this one has called back and its record has the total.
+            // Progress goes to the record of the URL being downloaded now. A Download while that transfer runs
+            // only queues its URL and returns at once.
+            _server.chunkDelay = 50;
             DownloadManager.instance.Download(url, ok => { lock (calls) calls.Add(ok); });
-            Assert.True(WaitFor(() => calls.Count == 1 && DownloadManager.instance.GetDownloadData(url).totalBytesToReceive == _data.Length));
+            Assert.True(WaitFor(() => DownloadManager.instance.GetDownloadData(url).bytesReceived > 0));
             DownloadManager.instance.Download(_server.url + "missing.bin", ok => missing = ok);
+            lock (calls) Assert.Empty(calls);
+            Assert.True(WaitFor(() => calls.Count == 1 && DownloadManager.instance.GetDownloadData(url).totalBytesToReceive == _data.Length));
             Assert.True(WaitFor(() => missing != null));
         }
         finally
