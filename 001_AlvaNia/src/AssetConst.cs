@@ -98,8 +98,8 @@ public class AssetConst
     }
 
     /// <summary>
-    /// Types that the app may also ship inside Resources: with updates on, the cache is looked at first, then
-    /// Resources.
+    /// Types that the app may also ship inside Resources (def for the MAIN/ paths, and the font): with updates on,
+    /// GetAsset looks at the cache first, then Resources. Of the def paths only MAIN/ is packed there (IsAppSources).
     /// </summary>
     public static bool InResoures(AssetType type)
     {

@@ -136,9 +136,11 @@ public class AssetTests : IDisposable
         am.GetAssetAsync<GameObject>("MAIN/Packed", AssetType.def, o => names.Add(o.name));
         am.GetAssetAsync<GameObject>("GUI/Upd", AssetType.def, o => names.Add(o.name));
         am.GetAssetAsync<Texture>("Texture/t1", AssetType.texture, o => names.Add(o.name));
+        // A def bundle outside MAIN/ is not packed in Resources: it loads from the cache.
+        am.GetAssetAsync<GameObject>("GUI/Panel", AssetType.def, o => names.Add(o?.name));
         FramesUntil(() => am.loadingCount == 0);
-        // A bundle from an updated path loads through WWW on its own thread, so the callbacks come in no fixed order.
-        Assert.Equal(new[] { "Global", "Packed", "Upd", "t1" }, names.OrderBy(n => n, StringComparer.Ordinal));
+        // Bundles from the cache or an updated path load through WWW on its own thread, so the callbacks come in no fixed order.
+        Assert.Equal(new[] { "Global", "Packed", "Panel", "Upd", "t1" }, names.OrderBy(n => n, StringComparer.Ordinal));
 
         // CheckClearMirror frees a texture bundle's data after its steps and keeps the texture.
         Assert.NotNull(am.GetAssetsAB("Texture/t1"));

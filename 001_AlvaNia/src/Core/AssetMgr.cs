@@ -186,7 +186,7 @@ namespace Core
 						string fileName = string.Format("{0}{1}{2}", assetUpdatePath, path, ".unity3d");
 						load.isTextAsset = false;
 						load.www = new WWW (fileName);
-					} else if(!useUpdate || AssetConst.InResoures(t))
+					} else if(!useUpdate || AssetConst.IsAppSources(path))
 					{
 						err = "Resources.LoadAsync not found:type={0},path={1},resType={2}";
 						// With updates on, Resources holds the bundle packed as a TextAsset.
