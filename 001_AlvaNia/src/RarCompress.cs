@@ -44,7 +44,8 @@ public class RarCompress
     /// <param name="outputpath">要输出的目录</param>
     /// <param name="progress">进度回调</param>
     /// <param name="sleep">小于等于0,则不sleep</param>
-    public void DeCompress(string upkfilepath, string outputpath, Action<int, int> progress, int sleep = 10, bool isOverWrite = true)
+    /// <param name="filepaths">不为null时,加入解出的文件路径(不含目录)</param>
+    public void DeCompress(string upkfilepath, string outputpath, Action<int, int> progress, int sleep = 10, bool isOverWrite = true, System.Collections.Generic.List<string> filepaths = null)
     {
         // Each instance extracts only once; later calls return immediately.
         if (isDone)
@@ -80,6 +81,10 @@ public class RarCompress
                     curCompressFile = System.IO.Path.Combine(outputPath, filename).Replace("\\", "/");
                     upkReader.WriteEntryToDirectory(outputpath, eOption);
                     curCompressFile = null;
+                    if (filepaths != null)
+                    {
+                        filepaths.Add(upkReader.Entry.FilePath);
+                    }
                     if (sleep > 0)
                     {
                         System.Threading.Thread.Sleep(sleep);

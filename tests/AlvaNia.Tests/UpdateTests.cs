@@ -97,7 +97,8 @@ public class UpdateTests : IDisposable
         StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
 
         Assert.Equal(new[] { "/ver/And/auditVersion.txt", "/res/And/split.upk1", "/ver/And/versionData.txt", "/res/And/update.upk0" }, Paths());
-        Assert.Equal("1|", Cached("versionData"));
+        // The update list names the files that the update (and the split part) put in the cache.
+        Assert.Equal("1|Lua/Lua,Texture/bg_split", Cached("versionData"));
         Assert.True(File.Exists(Path.Combine(_dir, "cache/Texture/bg_split.unity3d")));
         Assert.False(File.Exists(Path.Combine(_dir, "cache/update.upk0")));
         Assert.Equal("1.0.0.1", VersionMgr.instance.GetShowVersion());
@@ -130,7 +131,7 @@ public class UpdateTests : IDisposable
 
         List<string> paths = Paths();
         Assert.True(paths.IndexOf("/res/And/update.upk0") < paths.IndexOf("/res/And/update.upk1"));
-        Assert.Equal("2|", Cached("versionData"));
+        Assert.Equal("2|Lua/Lua,Texture/bg_split,Sound/big", Cached("versionData"));
         Assert.Equal(600 * 1024, new FileInfo(Path.Combine(_dir, "cache/Sound/big.unity3d")).Length);
     }
 
@@ -229,7 +230,7 @@ public class UpdateTests : IDisposable
         _cdn.Files["/ver/And/versionData.txt"] = Encoding.UTF8.GetBytes("appVersion=1\nappShowVersion=1.0.0\nupdateVersion=2\nupdateShowVersion=1.0.0.2\n1="
             + Size("/res/And/update.upk0") + "\n2=" + Size("/res/And/update.upk1") + "\n");
         AssetsBehaviour.instance.RecheckUpdate(() => called++);
-        StepUntil(() => File.Exists(Path.Combine(_dir, "cache/Sound/new.unity3d")) && Cached("versionData") == "2|");
+        StepUntil(() => File.Exists(Path.Combine(_dir, "cache/Sound/new.unity3d")) && Cached("versionData") == "2|Lua/Lua,Texture/bg_split,Sound/new");
         Assert.Equal(1, called);
     }
 

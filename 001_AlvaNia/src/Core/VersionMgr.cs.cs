@@ -1056,7 +1056,7 @@ namespace Core
             Logger.LogWarning("RelaseeUpk:localUPKURL={0}", AssetConst.localCacheURI);
             try
             {
-                new RarCompress().DeCompress(localUPKURL, AssetConst.localCacheURI, SetProgressPercent, 1,true);
+                new RarCompress().DeCompress(localUPKURL, AssetConst.localCacheURI, SetProgressPercent, 1,true, _newVersion);
             }
             catch (Exception ex)
             {
