@@ -135,6 +135,17 @@ public class NetworkTests : IDisposable
         peer.Send(scene);
         Until(() => _data.Count == 3, false);
         Assert.Single(heard);
+
+        // A handler that removes its object's handlers mid-dispatch: the removed ones don't run, the others do.
+        EventDispatcher dispatcher = new EventDispatcher();
+        List<AlvaNia.Events.Event> others = new List<AlvaNia.Events.Event>();
+        EventDispatcher.OnEventHandler first = e => heard.Add("first");
+        dispatcher.AddEventListener("t", others.Add);
+        dispatcher.AddEventListener("t", first);
+        dispatcher.AddEventListener("t", e => { heard.Add("second"); dispatcher.RemoveEventListener(first.Target); });
+        dispatcher.DispatchEvent(new AlvaNia.Events.Event("t"));
+        Assert.Equal(new[] { "7 {\"tsi\":\"9\"}", "second" }, heard);
+        Assert.Single(others);
     }
 
     [Fact]
@@ -174,10 +185,12 @@ public class NetworkTests : IDisposable
         Assert.Equal(new[] { asked + " False 2002", empty + " True 0x0301 without tsi" }, replies);
     }
 
-    [Fact]
-    public void RefusedAndUnansweredConnectsFailAndTheNextConnectSucceeds()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void RefusedAndUnansweredConnectsFailAndTheNextConnectSucceeds(bool sendThread)
     {
-        TcpGameClientEx client = Use(TcpGameClientEx.GetIns());
+        TcpClientBase client = sendThread ? Use<TcpClientBase>(TcpGameClientX.GetIns()) : Use<TcpClientBase>(TcpGameClientEx.GetIns());
         int closedPort = _server.port;
         _server.Stop();
         client.Connect("127.0.0.1", closedPort);
@@ -199,8 +212,10 @@ public class NetworkTests : IDisposable
         Assert.Empty(_status);
         TickManager.GetIns().Update(2f);
         Assert.Equal(NetStatusEvent.EVENT_CONNECTION_FAIL, _status[0]);
-        // The dropped connect's own callback comes late; it must land before the next Connect.
+        // The dropped connect's own callback comes late and reports no second failure.
         Thread.Sleep(100);
+        TickManager.GetIns().Update(0.1f);
+        Assert.Single(_status);
 
         GameServer again = new GameServer(0);
         again.Start();

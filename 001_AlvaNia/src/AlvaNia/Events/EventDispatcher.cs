@@ -84,12 +84,16 @@ namespace AlvaNia.Events
             if (evt != null && _listeners.ContainsKey(evt.type))
             {
                 List<OnEventHandler> list = _listeners[evt.type];
-                // Last-added handlers run first. Walking backwards lets a handler remove itself
-                // without skipping the next one. Handlers added during dispatch are not called for
-                // this event.
-                for (int i = list.Count - 1; i >= 0; --i)
+                // Last-added handlers run first. The walk goes over a copy, so a handler may remove
+                // any handlers without others being skipped; removed ones are not called. Handlers
+                // added during dispatch are not called for this event.
+                OnEventHandler[] handlers = list.ToArray();
+                for (int i = handlers.Length - 1; i >= 0; --i)
                 {
-                    list[i](evt);
+                    if (list.Contains(handlers[i]))
+                    {
+                        handlers[i](evt);
+                    }
                 }
             }
         }

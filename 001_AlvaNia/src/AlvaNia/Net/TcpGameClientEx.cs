@@ -475,6 +475,12 @@ namespace AlvaNia.Net
         /// <param name="result"></param>
         private void ConnectedCallback(IAsyncResult result)
         {
+            // A connect that timed out, or was replaced by a newer one, has had its socket closed;
+            // its late callback is ignored.
+            if (result.AsyncState != (object)_socket && (_tc == null || result.AsyncState != _tc.Client))
+            {
+                return;
+            }
             try
             {
                 if (!useTcpClinet)
