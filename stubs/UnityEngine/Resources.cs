@@ -34,7 +34,8 @@ namespace UnityEngine
         public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
 
-        // Completes at the next frame, as Unity's loads do at the earliest.
+        // Completes at the next frame, as Unity's loads do at the earliest; with allowSceneActivation off it waits
+        // unfinished at 0.9, as Unity's do.
         internal static AsyncOperation NextFrame(Action work) { return NextFrame(new AsyncOperation(), work); }
         internal static T NextFrame<T>(T op, Action work) where T : AsyncOperation
         {
@@ -47,7 +48,11 @@ namespace UnityEngine
         {
             AsyncOperation _op; Action _work;
             internal void Begin(AsyncOperation op, Action work) { _op = op; _work = work; }
-            void Update() { _work(); _op.isDone = true; Destroy(gameObject); }
+            void Update()
+            {
+                if (!_op.allowSceneActivation) { _op.progress = 0.9f; return; }
+                _work(); _op.isDone = true; Destroy(gameObject);
+            }
         }
     }
     public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }

@@ -219,6 +219,7 @@ public class MapTests : IDisposable
 
         Assert.Equal("return {[1]={x=1,y=0,z=2,trigger_radius=1.5,mount_id=11},[2]={x=2,y=0,z=4,trigger_radius=1.5,mount_id=12},};", info.GetMountLangInfos());
         Assert.Equal(" return {[1]='a',[2]='b',};", info.StringToArray("ab"));
+        Assert.Equal(" return {[1]='\\'',[2]='\\\\',};", info.StringToArray("'\\"));
         Assert.Equal("a\nb\n", info.StringTonString("ab"));
     }
 }

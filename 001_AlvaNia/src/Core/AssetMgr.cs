@@ -192,9 +192,9 @@ namespace Core
 						// With updates on, Resources holds the bundle packed as a TextAsset.
 						load.isTextAsset = useUpdate;
 						load.rr = useUpdate ? Resources.LoadAsync<TextAsset>(path) : Resources.LoadAsync<T>(path);
-						// With scene activation off, the request still finishes loading; Step
-						// reads isDone and hands the asset to onDone.
-						load.rr.allowSceneActivation = false;
+						// Activation stays on: with it off the request would never report done.
+						// Step reads isDone and hands the asset to onDone.
+						load.rr.allowSceneActivation = true;
 					} else
 					{
 						err = "www_localCacheURI not found:type={0},path={1},resType={2}";

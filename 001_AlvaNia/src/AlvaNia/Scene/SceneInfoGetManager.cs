@@ -5,14 +5,14 @@ namespace AlvaNia.Scene {
         }
         /// <summary>
         /// Builds a script table of single characters with 1-based keys: "ab" gives " return
-        /// {[1]='a',[2]='b',};".
+        /// {[1]='a',[2]='b',};". A quote or backslash is escaped with a backslash.
         /// </summary>
         public string StringToArray(string in_str) {
             string out_str = " return {";
             int i = 1;
 
             foreach (char c in in_str) {
-                out_str += "[" + i + "]='" + c + "',";
+                out_str += "[" + i + "]='" + (c == '\'' || c == '\\' ? "\\" + c : c.ToString()) + "',";
                 i++;
             }
             out_str = out_str + "};";
