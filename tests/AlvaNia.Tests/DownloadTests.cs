@@ -79,6 +79,16 @@ public class DownloadTests : IDisposable
         Assert.True(StepUntilComplete(resumed, ref done));
         Assert.Equal(_data, File.ReadAllBytes(Save("part.bin")));
         Assert.Equal(new[] { "", "bytes=70000-" }, _server.Ranges());
+
+        // A server that ignores the range sends the whole file, which replaces the partial one.
+        File.WriteAllBytes(Save("part.bin"), _data.Take(70000).ToArray());
+        done = null;
+        _server.noRanges = true;
+        WebLoader whole = new WebLoader();
+        whole.LoadAssets(_server.url + "a.bin", Save("part.bin"), ok => done = ok, 16, 3, true);
+        Assert.True(StepUntilComplete(whole, ref done));
+        Assert.Equal(200000, whole.countLength);
+        Assert.Equal(_data, File.ReadAllBytes(Save("part.bin")));
     }
 
     [Fact]
@@ -114,6 +124,12 @@ public class DownloadTests : IDisposable
         Assert.False(done);
         Assert.Equal(4, steps);
         Assert.NotNull(error);
+
+        // An error status (404) is an error, not a finished download.
+        done = null;
+        WebLoader missing = new WebLoader();
+        missing.LoadAssets(_server.url + "missing.bin", Save("missing.bin"), ok => done = ok, 16, 3, true);
+        Assert.False(StepUntilComplete(missing, ref done));
 
         // A finished file whose reconnect fails still completes, on the next step.
         done = null;
@@ -234,6 +250,7 @@ public class RangeServer : IDisposable
     public readonly List<string> Requests = new List<string>();
     public volatile bool Down;
     public int chunkDelay;
+    public bool noRanges;
     public readonly string url;
 
     public RangeServer(string root)
@@ -278,6 +295,7 @@ public class RangeServer : IDisposable
         {
             string range = ctx.Request.Headers["Range"];
             lock (_ranges) _ranges.Add(range ?? "");
+            if (noRanges) range = null;
             byte[] data = Down ? null : Read(ctx.Request.Url.AbsolutePath);
             if (data == null) { ctx.Response.StatusCode = Down ? 503 : 404; ctx.Response.Close(); return; }
             int from = range == null ? 0 : int.Parse(range.Substring(6).TrimEnd('-'));

@@ -214,6 +214,7 @@ public class LuaBridgeTests : IDisposable
         Core.AssetMgr.useUpdate = true;
         Core.Utilities.Resourcer.luaBytes = null;
         Assert.Equal("return 'panel'", Encoding.UTF8.GetString(loader.ReadFile("ui/panel.lua")));
+        Assert.Equal("return 'panel'", Encoding.UTF8.GetString(loader.ReadFile("ui.Panel.lua")));
         Assert.Null(loader.ReadFile("ui/Missing.lua"));
         _lua.DoString("print('required', (require('ui.Panel')))");
         Assert.Contains("Log required\tpanel", _log);

@@ -153,9 +153,9 @@ public class WebLoader : IClear
 			}
 			_response = (HttpWebResponse)_request.GetResponse();
 		}catch(WebException ex){
-			// Any HTTP error status, such as a range past the file's end, is treated as a finished
-			// download.
-			if (ex.Status == WebExceptionStatus.ProtocolError)
+			// A range past the file's end (416) means the file is already whole, a finished
+			// download; other HTTP error statuses are errors.
+			if (ex.Status == WebExceptionStatus.ProtocolError && ex.Response != null && (int)((HttpWebResponse)ex.Response).StatusCode == 416)
 			{
 				Logger.LogWarning(string.Format("load completed:uri={0},fileLen={1}",uri,fileLen));
 				isDone = true;
@@ -181,21 +181,27 @@ public class WebLoader : IClear
 
 
 			// A resume is rejected unless the status is 200 or 206, and any download is rejected
-			// when the length is unknown (-1). The partial file is deleted, so the next attempt
-			// starts again from the beginning.
+			// when the length is unknown (-1). The partial file is closed and deleted, so the next
+			// attempt starts again from the beginning.
 			if ((fileLen > 0 && (int)_response.StatusCode != 206 && (int)_response.StatusCode != 200)|| countLength < 0)
 			{
+				Close();
 				if (File.Exists(saveFile))
 				{
 					File.Delete(saveFile);
 				}
-				Close();
 				Err("--ContentLength=" + countLength + ",fileLen=" + fileLen, null, true);
 				return;
 			}
 
 
 			_responesStream = _response.GetResponseStream();
+			// A 200 to a resume carries the whole file, which then replaces the partial one.
+			if (fileLen > 0 && (int)_response.StatusCode == 200)
+			{
+				_fileStream.SetLength(0);
+				fileLen = 0;
+			}
 			// OpenWrite starts at position 0, so this moves writing to the end of the existing
 			// data.
 			_fileStream.Seek(fileLen, SeekOrigin.Current);
@@ -313,6 +319,13 @@ public class WebLoader : IClear
 			if (count > 0)
 			{
 				_fileStream.Write(_bufferBytes, 0, count);
+			}
+			else
+			{
+				// The server closed the body before the whole length came.
+				Close();
+				Err("--read--end", null);
+				return;
 			}
 			currentLength = _fileStream.Length;
 

@@ -127,7 +127,7 @@ namespace Core.Utilities
                     AssetMgr.instance.UnLoadAsset(abpath, true);
                 }
 
-                string key = Path.GetFileNameWithoutExtension(name).ToLower();
+                string key = Path.GetFileName(lpath).ToLower();
                 byte[] big = null;
 
                 if (!luaBytes.TryGetValue(key, out big))
