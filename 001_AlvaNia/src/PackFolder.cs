@@ -595,10 +595,10 @@ public class PackFolder
                 Print("Unpack upk size={0},extra size={1}", totalreadchars, sources_size);
                 deCompressBuff = null;
                 System.GC.Collect();
-                // Deleted only after every entry has been written; an exception earlier leaves the
-                // intermediate file in place.
-                Core.FileTool.DeleteFile(tempfilepath);
             }
         }
+        // Deleted once closed, after every entry has been written; an exception earlier leaves the
+        // intermediate file in place.
+        Core.FileTool.DeleteFile(tempfilepath);
     }
 }

@@ -86,12 +86,12 @@ public class SceneLoader : MonoBehaviour
 				
 			}, delegate (UnityEngine.Object obj) {
 			
-				_SceneBundleLoaded(levelName);
+				StartCoroutine(_SceneBundleLoaded(levelName));
 			});
 		}
 		else
 		{
-			_SceneBundleLoaded(levelName);
+			StartCoroutine(_SceneBundleLoaded(levelName));
 		}
 	}
 	/// <summary>
@@ -116,20 +116,23 @@ public class SceneLoader : MonoBehaviour
 	/// 场景资源包加载完成处理.
 	/// </summary>
 	/// <param name="levelName">Level name.</param>
-	void _SceneBundleLoaded(string levelName)
+	IEnumerator _SceneBundleLoaded(string levelName)
 	{
 		// 加载场景
 		Application.LoadLevel(levelName);
+		// The level loads at the end of this frame, so its root is looked up on the next one.
+		yield return null;
 
         CombineGO(GameObject.Find("Scene"));
 
         AssetMgr.instance.GC(true);
 
-		// Runs the callback directly here instead of through Update.
+		// Runs the callback directly here instead of through Update. It is cleared before the call,
+		// so a callback that starts another load can set a new one.
 		if(loadingAction != null) {
-
-			loadingAction();
+			var action = loadingAction;
 			loadingAction = null;
+			action();
 		}
 	}
 	/// <summary>

@@ -162,6 +162,12 @@ public class MapTests : IDisposable
         Assert.Equal(100, progress.Count);
         Assert.Equal(1f, progress[99]);
 
+        // GotoSceneEx calls back on the frame after the level; a callback that starts another load keeps that load's own.
+        SceneLoader.instance.GotoSceneEx("1002", () => SceneLoader.instance.GotoScene("1001", () => calls++, null));
+        Assert.Equal(1, calls);
+        for (int i = 0; i < 200; i++) PlayerLoop.Step();
+        Assert.Equal(2, calls);
+
         // GameConfig.Awake turns useLight off; with it on, the light comes from Prefabs/Others and switches.
         GameConfig.instance.useLight = true;
         SceneLoader.instance.SetLightActive(true);
