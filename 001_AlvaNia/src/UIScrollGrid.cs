@@ -744,8 +744,8 @@ public class UIScrollGrid : MonoBehaviour
     {
         SetDelegate(update);
         SetPrefab(itemPrefab);
-        SetNum(maxNums);
         SetMaxShowNum(maxShowNum);
+        SetNum(maxNums);
     }
 
     /// <summary>

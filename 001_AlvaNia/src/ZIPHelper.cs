@@ -197,6 +197,9 @@ public class ZIPHelper
                 {
                     Directory.CreateDirectory(fileDir);
                 }
+                // A folder entry only needs its folder, made above.
+                if (zip.IsDirectory)
+                    continue;
                 using (var outputStream = new FileStream(filePath, FileMode.Create))
                 {
                     while (true)

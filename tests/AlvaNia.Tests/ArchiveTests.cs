@@ -162,6 +162,8 @@ public class ArchiveTests : IDisposable
         string outDir = Path.Combine(_root, "unzipped") + "/";
         ZIPHelper.ZipDecompress(folderZip, outDir);
         Assert.Equal(Tree(_src).Where(t => t.Contains(".ab:")), Tree(outDir));
+        ZIPHelper.ZipDecompress(Zip("dirs.zip", "d/", "d/x.txt"), outDir);
+        Assert.Equal("d/x.txt", File.ReadAllText(outDir + "d/x.txt"));
 
         Assert.Throws<IOException>(() => ZIPHelper.ZipDecompress(Zip("evil.zip", "../evil.txt"), Path.Combine(_root, "z") + "/"));
         Assert.False(File.Exists(Path.Combine(_root, "evil.txt")));
