@@ -146,6 +146,11 @@ public class NetworkTests : IDisposable
         dispatcher.DispatchEvent(new AlvaNia.Events.Event("t"));
         Assert.Equal(new[] { "7 {\"tsi\":\"9\"}", "second" }, heard);
         Assert.Single(others);
+
+        // A data callback that closes the link while the receive thread queues the next frame returns.
+        client.dataInCallBack = (cmd, body) => { peer.Send(empty); Thread.Sleep(200); client.Close(); };
+        peer.Send(empty);
+        Assert.True(System.Threading.Tasks.Task.Run(() => Until(() => !client.isConnected, false)).Wait(5000));
     }
 
     [Fact]

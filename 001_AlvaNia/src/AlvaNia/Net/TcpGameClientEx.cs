@@ -182,14 +182,21 @@ namespace AlvaNia.Net
             {
                 while (_eventQueues.Count > 0)
                 {
-                    AlvaNia.Events.Event @event = _eventQueues.Dequeue();
+                    AlvaNia.Events.Event @event;
+                    lock (_eventQueues)
+                    {
+                        @event = _eventQueues.Dequeue();
+                    }
                     DispatchEvent(@event);
                     if (@event is AlvaNia.Events.NetDataEvent)
                     {
                         AlvaNia.Events.NetDataEvent evt =  @event as AlvaNia.Events.NetDataEvent;
                         dataInCallBack(evt.cmd,evt.body_str);
 
-                        Core.ObjectPool.ReturnInstance<AlvaNia.Events.NetDataEvent>(evt);
+                        lock (_eventQueues)
+                        {
+                            Core.ObjectPool.ReturnInstance<AlvaNia.Events.NetDataEvent>(evt);
+                        }
                     }
                     else
                     {
@@ -270,6 +277,7 @@ namespace AlvaNia.Net
 
             _connectStatus = 1;
             _connectTime = 0;
+            errMsg = null;
 
             // A synchronous BeginConnect failure is reported at once; otherwise the timer waits
             // for the callback or CONNECT_TIMEOUT.
@@ -388,12 +396,10 @@ namespace AlvaNia.Net
                 }
                 else {
 
-                    // The receive thread enqueues under this lock, so draining happens under it
-                    // too. Callbacks therefore run while the lock is held and will stall the
-                    // receive thread if they are slow.
-                    lock (_eventQueues) {
-                        HandleEvent();
-                    }
+                    // The receive thread enqueues under the queue's lock; HandleEvent takes it for
+                    // each dequeue and pool return only, so callbacks run with no lock held and may
+                    // close or reconnect.
+                    HandleEvent();
 
                 }
             }
@@ -438,7 +444,8 @@ namespace AlvaNia.Net
         /// </summary>
         void ConnectFail()
         {
-            disConnectMsg = string.Empty;
+            // The reason (a connect error or "timeOut") is read from disConnectMsg.
+            disConnectMsg = errMsg ?? string.Empty;
             _connectStatus = 0;
             _isConnectSuccess = false;
             Close();
@@ -618,8 +625,8 @@ namespace AlvaNia.Net
         }
 
         /// <summary>
-        /// Called from both the main thread (Send) and the receive thread (heartbeat) without a
-        /// lock, so the two writes can interleave.
+        /// Called from both the main thread (Send) and the receive thread (heartbeat); the socket
+        /// lock keeps their frames from interleaving.
         /// </summary>
         private void Sending(byte[] sendBytes,bool mainTherad)
         {
@@ -627,20 +634,23 @@ namespace AlvaNia.Net
             {
                 try
                 {
-                    if (!sw.IsRunning)
+                    lock (_lockSocket)
                     {
-                        sw.Reset();
-                        sw.Start();
-                    }
+                        if (!sw.IsRunning)
+                        {
+                            sw.Reset();
+                            sw.Start();
+                        }
 
-                    if (!useTcpClinet)
-                    {
-                        _socket.Send(sendBytes);
-                    }
-                    else {
+                        if (!useTcpClinet)
+                        {
+                            _socket.Send(sendBytes);
+                        }
+                        else {
 
-                        _ns.Write(sendBytes, 0, sendBytes.Length);
-                        _ns.Flush();
+                            _ns.Write(sendBytes, 0, sendBytes.Length);
+                            _ns.Flush();
+                        }
                     }
                 }
                 catch (Exception ex)

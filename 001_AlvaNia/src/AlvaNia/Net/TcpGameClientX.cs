@@ -299,6 +299,7 @@ namespace AlvaNia.Net
 
             _connectStatus = 1;
             _connectTime = 0;
+            errMsg = null;
 
             if (!_StartContent())
             {
@@ -438,7 +439,8 @@ namespace AlvaNia.Net
         /// </summary>
         void ConnectFail()
         {
-            disConnectMsg = string.Empty;
+            // The reason (a connect error or "timeOut") is read from disConnectMsg.
+            disConnectMsg = errMsg ?? string.Empty;
             _connectStatus = 0;
             _isConnectSuccess = false;
             Close();
