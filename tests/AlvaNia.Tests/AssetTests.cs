@@ -79,10 +79,11 @@ public class AssetTests : IDisposable
     {
         GameObject prefab = am.GetAsset<GameObject>("GUI/Box", AssetType.def);
         Assert.Same(prefab, am.GetAsset<GameObject>("GUI/Box", AssetType.def));
-        Assert.Equal(2, Cite("GUI/Box"));
+        Assert.Same(prefab, am.GetAsset<GameObject>("GUI/Box", AssetType.def, true));
+        Assert.Equal(3, Cite("GUI/Box"));
         am.UnLoadAsset("GUI/Box", false);
-        Assert.Equal(2, Cite("GUI/Box"));
-        am.UnLoadAsset("GUI/Box", true, 2);
+        Assert.Equal(3, Cite("GUI/Box"));
+        am.UnLoadAsset("GUI/Box", true, 3);
         Assert.Null(Entry("GUI/Box"));
 
         Res("Font/Font.txt", "font");

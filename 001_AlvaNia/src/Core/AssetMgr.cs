@@ -59,8 +59,9 @@ namespace Core
 			if(isPack || AssetConst.IsPackBundle (astype))
 			{
 				if(info != null){
-					// Pack bundles hand back the bundle's main asset, whatever T was asked for.
-					return info.ab.mainAsset as T;
+					// Pack bundles hand back the bundle's main asset, whatever T was asked for; one
+					// cached from Resources has no bundle and hands back its object.
+					return (info.ab != null ? info.ab.mainAsset : info.obj) as T;
 				}
 			}
 
@@ -159,7 +160,7 @@ namespace Core
 				if(info != null)
 				{
 					// As in GetAsset, a pack bundle in the cache hands back its main asset.
-					if(cb != null) cb(info.ab.mainAsset as T);
+					if(cb != null) cb((info.ab != null ? info.ab.mainAsset : info.obj) as T);
 					return;
 				}
 			}
