@@ -79,8 +79,14 @@ public class RarCompress
                     var outputPath = System.IO.Path.Combine(outputpath, directoryPath);
                     string filename = System.IO.Path.GetFileName(upkReader.Entry.FilePath);
                     curCompressFile = System.IO.Path.Combine(outputPath, filename).Replace("\\", "/");
-                    upkReader.WriteEntryToDirectory(outputpath, eOption);
-                    curCompressFile = null;
+                    try
+                    {
+                        upkReader.WriteEntryToDirectory(outputpath, eOption);
+                    }
+                    finally
+                    {
+                        curCompressFile = null;
+                    }
                     if (filepaths != null)
                     {
                         filepaths.Add(upkReader.Entry.FilePath);

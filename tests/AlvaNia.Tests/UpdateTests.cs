@@ -167,6 +167,12 @@ public class UpdateTests : IDisposable
         _cdn.Down = false;
         Tap(alert, "btn_ok");
         StepUntil(() => Logged("Log Main\tfalse\tupdate 1"));
+
+        // A broken expansion file shows the error alert instead of waiting in the decode.
+        Directory.CreateDirectory(Path.Combine(_persistent, "c", "obb"));
+        File.WriteAllText(Path.Combine(_persistent, "c", "obb", "main.1.com.alvania.obb"), "broken");
+        Start("c");
+        StepUntil(() => Shown("UI_LoadConfirmPanel") != null);
     }
 
     [Fact]

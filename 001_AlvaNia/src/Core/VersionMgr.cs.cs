@@ -291,14 +291,22 @@ namespace Core
 
         void DeCompressObb() 
         {
-            Debug.Log("mainPath = " + mainPath);
-            new RarCompress().DeCompress(mainPath, AssetConst.localCacheURI, SetProgressPercent, 1, true);
-            if (!String.IsNullOrEmpty(patchPath))
+            try
             {
-                Debug.Log("patchPath = " + patchPath);
-                new RarCompress().DeCompress(patchPath, AssetConst.localCacheURI, SetProgressPercent, 1, true);
+                Debug.Log("mainPath = " + mainPath);
+                new RarCompress().DeCompress(mainPath, AssetConst.localCacheURI, SetProgressPercent, 1, true);
+                if (!String.IsNullOrEmpty(patchPath))
+                {
+                    Debug.Log("patchPath = " + patchPath);
+                    new RarCompress().DeCompress(patchPath, AssetConst.localCacheURI, SetProgressPercent, 1, true);
+                }
+            }
+            catch (Exception ex)
+            {
+                _error = ex.StackTrace;
             }
             Debug.Log("end decode");
+            _obbDecoded = true;
         }
 
         void DodeAppNexts()
@@ -321,6 +329,9 @@ namespace Core
             decodeLoadIndex++;
         }
         bool decodeObb = false;
+        // Set by the decode thread once both expansion files are done; the progress alone reaches its
+        // total between the main and the patch file.
+        volatile bool _obbDecoded = false;
         void DecodeObb()
         {
             if (decodeObb) {
@@ -341,7 +352,12 @@ namespace Core
             }
             countProg++;
             
-            if (_fileSize == _processSize)
+            if (_error != null)
+            {
+                OnError(ErrorType.io, _error);
+                _error = null;
+            }
+            else if (_obbDecoded)
             {
                 decodeObb = true;
             }
