@@ -15,8 +15,8 @@ public class DownLoadFile
     public static int curDownSize = 0;
     public static int downStatus = 0;
 
-    private static string lockDownLoad = string.Empty;
-    private static string lockDecompress = string.Empty;
+    private static object lockDownLoad = new object();
+    private static object lockDecompress = new object();
 
     private static string _curDownUrl;
     private static string _curSavePath;
@@ -70,8 +70,9 @@ public class DownLoadFile
     }
 
     /// <summary>
-    /// The old thread exits after its current pass. Nulling the reference lets StartDownThreader
-    /// create a fresh thread even while the old one is still finishing.
+    /// The old thread exits after its current pass, even if StartDownThreader runs again before
+    /// that. Nulling the reference lets StartDownThreader create a fresh thread even while the old
+    /// one is still finishing.
     /// </summary>
     public static void StopDownThreader()
     {
@@ -97,7 +98,7 @@ public class DownLoadFile
     /// </summary>
     static void _DownLoadRun()
     {
-        while (isDownLoadRun)
+        while (isDownLoadRun && _downThreader == Thread.CurrentThread)
         {
             WebLoader loader = null;
             lock (lockDownLoad)
@@ -270,7 +271,7 @@ public class DownLoadFile
 
     static void _DecompressThreaderRun()
     {
-        while (isDecompressRun)
+        while (isDecompressRun && _decompressThreader == Thread.CurrentThread)
         {
             // Exceptions are caught in _Decompress, so one failed archive leaves this loop
             // running.
@@ -301,8 +302,10 @@ public class DownLoadFile
             catch (Exception e)
             {
                 // Only the message is kept; the caller must poll decompressError to see the
-                // failure.
+                // failure. The archive counts as done, so the shared thread does not unpack it
+                // again on its next pass.
                 decompressError = e.Message;
+                rarTmp.isDone = true;
             }
         }
     }

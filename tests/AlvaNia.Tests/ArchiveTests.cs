@@ -133,6 +133,10 @@ public class ArchiveTests : IDisposable
         Assert.Equal(string.Empty, DownLoadFile.decompressError);
         DownLoadFile.StartDecompressThreader();
         Assert.True(WaitFor(() => DownLoadFile.decompressError != string.Empty));
+        // The failed archive is not unpacked again on the next passes.
+        DownLoadFile.decompressError = string.Empty;
+        Thread.Sleep(50);
+        Assert.Equal(string.Empty, DownLoadFile.decompressError);
         DownLoadFile.StopDecompress();
 
         string exDir = Path.Combine(_root, "ex") + "/";
