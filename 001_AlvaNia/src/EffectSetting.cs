@@ -76,7 +76,7 @@ public class EffectSetting : MonoBehaviour
             manAniOn();
         }
 
-        if (GUI.Button(new Rect(50, 32, 200, 30), "动作===>" + anims[arrayNo]))
+        if (GUI.Button(new Rect(50, 32, 200, 30), "动作===>" + (anims != null && anims.Length > arrayNo ? anims[arrayNo] : null)))
         {
             effectOn();
             manAniOn();

@@ -268,6 +268,12 @@ public class EffectTests : IDisposable
         PlayerLoop.Step();
         PlayerLoop.Step(0.5f);
         Assert.Equal(10f, camera.transform.eulerAngles.y, 3);
+
+        // With fewer animations than effects the screen still steps.
+        setting.anims = new[] { "idle" };
+        GUI.Click("→");
+        PlayerLoop.Step();
+        Assert.NotNull(GameObject.Find("fx0(Clone)"));
     }
 
     [Fact]
