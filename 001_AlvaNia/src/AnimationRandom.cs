@@ -65,7 +65,7 @@ public class AnimationRandom : MonoBehaviour
 
         if (animator)
         {
-            animator.speed = 1;
+            animator.speed = lastSpeed;
         }
     }
 }

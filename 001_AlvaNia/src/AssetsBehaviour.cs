@@ -205,9 +205,8 @@ public class AssetsBehaviour
         {
             Logger.LogError("GetAppUrl.error:" + vm.appUpdateURL + ":" + err);
             string msgText = LocalizationManager.GetTermTranslation("AssetsBehaviour/desc_4");
+            // The alert's button asks again; the app quits only from that prompt's cancel.
             Alert(LocalizationManager.GetTermTranslation("AssetsBehaviour/desc_5"), msgText, AppUpdate, true);
-            // Quits right after showing the alert, so its retry button may never be pressed.
-            Application.Quit();
             return;
         }
         string[] strArr = text.Split('\n');

@@ -43,12 +43,18 @@ public class ForbidString : Tick
             {
                 string s = arr[i];
                 int index = s.IndexOf(",");
-                // Only the text after the first comma is the pattern. Lines without a comma leave
-                // a null slot, which IsForbid skips.
+                // Only the text after the first comma is the pattern. Lines without a comma, or
+                // with a pattern that is not valid, leave a null slot, which IsForbid skips.
                 if (index > -1)
                 {
                     string forbiStr = s.Substring(index + 1, s.Length - (index + 1));
-                    forbidArray[i] = new Regex(forbiStr);
+                    try
+                    {
+                        forbidArray[i] = new Regex(forbiStr);
+                    }
+                    catch (ArgumentException)
+                    {
+                    }
                 }
             }
         }

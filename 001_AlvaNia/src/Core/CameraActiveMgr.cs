@@ -95,7 +95,8 @@ namespace Core {
             {
                 GameObject go = gs[i];
                 int num = 0;
-                string _name = go.name;
+                // A destroyed object not yet purged has no name to read.
+                string _name = go ? go.name : "null";
                 if(dic.TryGetValue(_name, out num))
                 {
                     dic[_name] = num + 1;
@@ -125,7 +126,7 @@ namespace Core {
                 Debug.LogError(string.Format("AddActive Exists, go={0}", go));
                 return;
             }
-            if(_gos.Count == maxActive)
+            if(_gos.Count >= maxActive)
             {
                 Debug.LogError(string.Format("AddActive max,outprintGos={0}", outprintGos(_gos)));
                 return;
