@@ -27,11 +27,11 @@ public class ExitPanel : MonoBehaviour {
 
     /// <summary>
     /// Assignment replaces every handler on the listener, including the ones Start adds if Start
-    /// has already run.
+    /// has already run. A null callback leaves its button as it is.
     /// </summary>
     public void RegisterBtn(UIEventListener.VoidDelegate btnOkClick, UIEventListener.VoidDelegate btnCancel)
     {
-        if (btnOk != null)
+        if (btnOk != null && btnOkClick != null)
         {
             btnOk.GetComponent<UIEventListener>().onClick = btnOkClick;
         }

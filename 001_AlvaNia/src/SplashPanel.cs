@@ -39,7 +39,8 @@ public class SplashPanel : MonoBehaviour
 
 	#region Properties
 	/// <summary>
-	/// These read _localize, which must be assigned before an alert or tip is shown.
+	/// These read _localize, which must be assigned before a tip is shown; without it the alerts
+	/// take the English texts.
 	/// </summary>
 	private string[] _tips {
 		get {
@@ -48,12 +49,12 @@ public class SplashPanel : MonoBehaviour
 	}
 	private string _loadingConfigError {
 		get {
-			return _localize.loadingConfigError;
+			return _localize != null ? _localize.loadingConfigError : loadingConfigError_en;
 		}
 	}
 	private string _loadingBundleError {
 		get {
-			return _localize.loadingBundleError;
+			return _localize != null ? _localize.loadingBundleError : loadingBundleError_en;
 		}
 	}
 	#endregion
@@ -231,7 +232,7 @@ public class SplashPanel : MonoBehaviour
 	IEnumerator _FadeOut()
 	{
 		var t = 0f;
-		while (t < fadeInOutTime)
+		while (t < 1f)
 		{
 			yield return new WaitForEndOfFrame();
 			t = Mathf.Clamp01(t + Time.deltaTime / fadeInOutTime);

@@ -38,7 +38,7 @@ public class VersionFileInfo: ScriptableObject
 	
 	public VersionFileInfo Clone()
 	{
-		VersionFileInfo data = new VersionFileInfo();
+		VersionFileInfo data = ScriptableObject.CreateInstance<VersionFileInfo>();
         data._paths = new List<string>(_paths);
 		data._md5s = new List<string>(_md5s);
 		return data;

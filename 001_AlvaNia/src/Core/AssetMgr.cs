@@ -703,6 +703,8 @@ namespace Core
 			{
 				path = null;
 				rr = null;
+				// A download still pending is released with its request.
+				if (www != null) www.Dispose();
 				www = null;
 				cbs.Clear();
 				uids.Clear();

@@ -686,15 +686,19 @@ namespace Core
                 else
                 {
                     string resVer = SDKHelper.instance.GetPackageVersion();
+                    // The request is released once its text is read.
+                    string auditText = _www.text;
+                    _www.Dispose();
+                    _www = null;
 
-                    Debug.Log("-------auditText = " + _www.text + " package version = " + resVer);
-                    if (string.IsNullOrEmpty(_www.text) || string.IsNullOrEmpty(resVer))
+                    Debug.Log("-------auditText = " + auditText + " package version = " + resVer);
+                    if (string.IsNullOrEmpty(auditText) || string.IsNullOrEmpty(resVer))
                     {
                         isAudit = false;
                         StartCheckUpdate();
                         return;
                     }
-                    string[] versions = _www.text.Split(',');
+                    string[] versions = auditText.Split(',');
                     for (int i = 0; i < versions.Length; i++)
                     {
                         if (resVer.CompareTo(versions[i]) == 0)

@@ -36,6 +36,7 @@ namespace AlvaNia.Events
                 // the cast.
                 Dictionary<string, object> dict = Convert(obj) as Dictionary<string, object>;
                 this.body_str = JsonMapper.ToJson(dict);
+                this._body = null;
             }
 
 

@@ -942,6 +942,8 @@ namespace Core.Utilities
 				if (info.uid == uid)
 				{
 					_queueInstancesInfos.RemoveAt(j);
+					// The loaded prefab's use goes back, as an instance's would when recycled.
+					AssetMgr.instance.UnLoadAsset(info.path, true);
 					ObjectPool.ReturnInstance<LoadInfo>(info);
 				}
 			}
