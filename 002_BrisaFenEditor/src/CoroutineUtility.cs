@@ -14,9 +14,9 @@ namespace BrisaFen.Editor
 
         public static CoroutineUtility GetContainer()
         {
-            // ReferenceEquals checks only for a truly null reference; a destroyed Unity object
-            // still passes this test and is reused.
-            if (object.ReferenceEquals(CoroutineUtility._container, null))
+            // Unity's bool test is false for a destroyed object too, so a destroyed container is
+            // replaced.
+            if (!CoroutineUtility._container)
             {
                 // FindObjectsOfTypeAll also returns hidden objects, so an instance created earlier
                 // with HideAndDontSave is found again instead of duplicated.

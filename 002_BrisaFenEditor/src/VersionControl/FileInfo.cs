@@ -533,7 +533,7 @@ namespace BrisaFen.Editor.VersionControl
 				
 				{ ".shader", typeof(Shader) },
 				{ ".compute", typeof(ComputeShader) },
-				{ ".anim", typeof(Animation) },
+				{ ".anim", typeof(AnimationClip) },
 				{ ".overridecontroller", typeof(AnimatorOverrideController) },
 				{ ".mask", typeof(Avatar) },
 				{ ".cubemap", typeof(Cubemap) },
