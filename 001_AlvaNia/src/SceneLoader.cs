@@ -82,7 +82,7 @@ public class SceneLoader : MonoBehaviour
 			AssetMgr.instance.DestroyLastScene();
 
 			// 加载场景资源包
-			AssetMgr.instance.LoadUpdateSceneEx(levelName, delegate (float gress) {
+			AssetMgr.instance.LoadUpdateSceneEx(levelName, delegate (float bundleProgress) {
 				
 			}, delegate (UnityEngine.Object obj) {
 			
@@ -151,9 +151,9 @@ public class SceneLoader : MonoBehaviour
 	{
 		yield return null;
 
-		// flg is the share of the bar given to the bundle download. 1 means no download. At 0.5,
+		// bundleShare is the share of the bar given to the bundle download. 1 means no download. At 0.5,
 		// bundle progress 0.6 reports 0.3, and scene progress 40% reports 0.4*0.5+0.5 = 0.7.
-		float flg = 1f;
+		float bundleShare = 1f;
 		// 使用本地资源以及本地模式不执行加载场景资源包操作
 		if(GameConfig.instance.useLocalAssets == false)
 		{
@@ -163,11 +163,11 @@ public class SceneLoader : MonoBehaviour
 
 			// 加载场景资源包
 			float progress = 0f;
-			flg = 0.5f;
+			bundleShare = 0.5f;
 			bool completed = false;
-			AssetMgr.instance.LoadUpdateScene(levelName, delegate (float gress) {
+			AssetMgr.instance.LoadUpdateScene(levelName, delegate (float bundleProgress) {
 
-				progress = gress;
+				progress = bundleProgress;
 			}, delegate (UnityEngine.Object obj) {
 
 				completed = true;
@@ -175,7 +175,7 @@ public class SceneLoader : MonoBehaviour
 
 			while(completed == false) {
 
-				if(onProgress != null) onProgress(progress * flg);
+				if(onProgress != null) onProgress(progress * bundleShare);
 				yield return new WaitForEndOfFrame();
 			}
 
@@ -200,9 +200,9 @@ public class SceneLoader : MonoBehaviour
 				++displayProgress;
 				
 				var p = displayProgress / 100f;
-				if(flg != 1f)
+				if(bundleShare != 1f)
 				{
-					p = p * (1 - flg) + flg;
+					p = p * (1 - bundleShare) + bundleShare;
 				}
 				if(onProgress != null) onProgress(p);
 				yield return new WaitForEndOfFrame();
@@ -222,9 +222,9 @@ public class SceneLoader : MonoBehaviour
 				++displayProgress;
 				
 				var p = displayProgress / 100f;
-				if(flg != 1f)
+				if(bundleShare != 1f)
 				{
-					p = p * (1 - flg) + flg;
+					p = p * (1 - bundleShare) + bundleShare;
 				}
 				if(onProgress != null) onProgress(p);
 				yield return null;
@@ -239,8 +239,8 @@ public class SceneLoader : MonoBehaviour
 
 		yield return new WaitForEndOfFrame();
 
-		// Only a load that fetched a scene bundle (flg changed) cleans it up.
-		if(flg != 1f)
+		// Only a load that fetched a scene bundle (bundleShare changed) cleans it up.
+		if(bundleShare != 1f)
 		{
 			AssetMgr.instance.CleanSceneBundle();
 		}

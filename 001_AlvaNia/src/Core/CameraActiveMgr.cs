@@ -244,7 +244,7 @@ namespace Core {
             // Needs a camera; run InitScene or SetCamera first. It also refreshes the planes used
             // by the static TestPlanesAABB overloads.
             planes = GeometryUtility.CalculateFrustumPlanes(_cameraer);
-            bool flag;
+            bool visible;
             ActiveInfo info;
             GameObject go;
             var actives = _actives;
@@ -264,8 +264,8 @@ namespace Core {
                         // registration.
                         info.bounds.center = info.trf.position;
                     }
-                    flag = GeometryUtility.TestPlanesAABB(planes, info.bounds);
-                    go.SetActive(flag);
+                    visible = GeometryUtility.TestPlanesAABB(planes, info.bounds);
+                    go.SetActive(visible);
                 }
                 else
                 {
@@ -278,7 +278,7 @@ namespace Core {
         public static void Update(int type)
         {
             planes = GeometryUtility.CalculateFrustumPlanes(_cameraer);
-            bool flag;
+            bool visible;
             ActiveInfo info;
             GameObject go;
             var actives = _actives;
@@ -296,8 +296,8 @@ namespace Core {
                     {
                         info.bounds.center = info.trf.position;
                     }
-                    flag = GeometryUtility.TestPlanesAABB(planes, info.bounds);
-                    go.SetActive(flag);
+                    visible = GeometryUtility.TestPlanesAABB(planes, info.bounds);
+                    go.SetActive(visible);
                 }
                 else
                 {

@@ -309,15 +309,15 @@ namespace Core
             _obbDecoded = true;
         }
 
-        void DodeAppNexts()
+        void DecodeAppNexts()
         {
             for (int i = 0; i < wwwNum; i++)
             {
-                DodeAppNext();
+                DecodeAppNext();
             }
         }
 
-        void DodeAppNext()
+        void DecodeAppNext()
         {
             if (decodeLoadIndex == streamingFilesLen)
             {
@@ -406,7 +406,7 @@ namespace Core
                         _wwwdic.Remove(key);
                         DeCodeFile(bs, key);
                         bs = null;
-                        DodeAppNext();
+                        DecodeAppNext();
                     }
                 }
             }
@@ -498,32 +498,32 @@ namespace Core
             this.onError = onError;
 
             state = UpdateState.loadAppSplit;
-            if (_appspiltloader != null)
+            if (_appSplitLoader != null)
             {
-                _appspiltloader.Clear();
+                _appSplitLoader.Clear();
             }
-            _appspiltloader = new WebLoader();
-            _appspiltloader.OnUpdateError = AppSplitError;
-            _appspiltloader.OnUpdateProcess = SetProgressPercent;
+            _appSplitLoader = new WebLoader();
+            _appSplitLoader.OnUpdateError = AppSplitError;
+            _appSplitLoader.OnUpdateProcess = SetProgressPercent;
 
             Logger.LogWarning("remoteAppSplitURL:state=" + remoteAppSplitURL);
             Logger.LogWarning("localAppSplitURL:state=" + localAppSplitURL);
-            _appspiltloader.LoadAssets(remoteAppSplitURL, localAppSplitURL, AppSplitOnLoaded, 512, 30, true);
+            _appSplitLoader.LoadAssets(remoteAppSplitURL, localAppSplitURL, AppSplitOnLoaded, 512, 30, true);
 
-            _appspiltloader.readSleep = readSleep;
+            _appSplitLoader.readSleep = readSleep;
             _processChange = true;
 
-            if (_appspiltloader != null)
+            if (_appSplitLoader != null)
             {
-                Threader.RunFunc(_appspiltloader.ThreadRun, true);
+                Threader.RunFunc(_appSplitLoader.ThreadRun, true);
             }
         }
 
         public void AppSplitLoadPuase(bool val)
         {
-            if (_appspiltloader != null)
+            if (_appSplitLoader != null)
             {
-                _appspiltloader.Pause(val);
+                _appSplitLoader.Pause(val);
             }
         }
 
@@ -535,11 +535,11 @@ namespace Core
         {
             if (flg)
             {
-                if (_appspiltloader != null)
+                if (_appSplitLoader != null)
                 {
-                    _appspiltloader.Clear();
+                    _appSplitLoader.Clear();
                 }
-                _appspiltloader = null;
+                _appSplitLoader = null;
                 _appDecodeDone = false;
                 _error = null;
             }
@@ -558,14 +558,14 @@ namespace Core
                 {
                     onError(ErrorType.net, _error);
                 }
-                if (_appspiltloader != null)
+                if (_appSplitLoader != null)
                 {
-                    _appspiltloader.Clear();
+                    _appSplitLoader.Clear();
                 }
                 _error = null;
 
             }
-            else if (_appspiltloader == null)
+            else if (_appSplitLoader == null)
             {
                 Logger.LogWarning("AppSplitOnLoaded:_fileSize={0}", _fileSize);
                 _fileSize = 1;
@@ -912,7 +912,7 @@ namespace Core
                     return;
                 }
                 state = UpdateState.code;
-                Threader.RunFunc(RelaseeUpk);
+                Threader.RunFunc(ReleaseUpk);
             }
         }
 
@@ -1066,14 +1066,14 @@ namespace Core
                 }
                 state = UpdateState.code;
 
-                Threader.RunFunc(RelaseeUpk);
+                Threader.RunFunc(ReleaseUpk);
             }
         }
 
         //解压
-        void RelaseeUpk()
+        void ReleaseUpk()
         {
-            Logger.LogWarning("RelaseeUpk:localUPKURL={0}", AssetConst.localCacheURI);
+            Logger.LogWarning("ReleaseUpk:localUPKURL={0}", AssetConst.localCacheURI);
             try
             {
                 new RarCompress().DeCompress(localUPKURL, AssetConst.localCacheURI, SetProgressPercent, 1,true, _newVersion);
@@ -1173,7 +1173,7 @@ namespace Core
             _preloadCount = _comFiles.Count;
             if (_preloadCount > 0)
             {
-                _preloadInde = 0;
+                _preloadIndex = 0;
                 state = UpdateState.preload;
             }
             else
@@ -1190,16 +1190,16 @@ namespace Core
                 return;
             }
 
-            OnProgress(_preloadInde, _preloadCount);
-            string path = _comFiles[_preloadInde];
+            OnProgress(_preloadIndex, _preloadCount);
+            string path = _comFiles[_preloadIndex];
             UnityEngine.Object obj = AssetMgr.instance.GetAsset<UnityEngine.Object>(path, AssetType.def, false);
             if (AssetConst.CanUnLoadAsset(path))
             {
                 AssetMgr.instance.UnLoadAsset(path, false);
             }            
-            Logger.Log("loadPreload:obj={0},path={1},ind={2}", obj, path, _preloadInde);
-            _preloadInde++;
-            if (_preloadInde == _preloadCount)
+            Logger.Log("loadPreload:obj={0},path={1},ind={2}", obj, path, _preloadIndex);
+            _preloadIndex++;
+            if (_preloadIndex == _preloadCount)
             {
                 _comFiles = null;
                 Done();
@@ -1294,7 +1294,7 @@ namespace Core
         private string _error = null;
         private bool _codeDone = false;
         private int _preloadCount = 0;
-        private int _preloadInde = 0;
+        private int _preloadIndex = 0;
         private List<string> _updateVersion = new List<string>();
         private List<string> _newVersion = new List<string>();
         private List<string> _comFiles;
@@ -1329,11 +1329,11 @@ namespace Core
             _updateVersion.Clear();
             _newVersion.Clear();
             _www = null;
-            if (_appspiltloader != null)
+            if (_appSplitLoader != null)
             {
-                _appspiltloader.Clear();
+                _appSplitLoader.Clear();
             }
-            _appspiltloader = null;
+            _appSplitLoader = null;
             if (_loader != null)
             {
                 _loader.Clear();
@@ -1403,7 +1403,7 @@ namespace Core
         int wwwNum = 10;
         float decodeapptime = 0.0f;
         int countProg = 0;
-        WebLoader _appspiltloader = null;
+        WebLoader _appSplitLoader = null;
         private bool _appDecodeDone = false;
         private bool _isSplitUpdate = false;
     }

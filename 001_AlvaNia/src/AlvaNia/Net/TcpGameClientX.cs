@@ -478,7 +478,7 @@ namespace AlvaNia.Net
         {
             // A connect that timed out, or was replaced by a newer one, has had its socket closed;
             // its late callback is ignored.
-            if (_connectStatus != 1 || (result.AsyncState != (object)_socket && (_tc == null || result.AsyncState != _tc.Client)))
+            if (_connectStatus != 1 || (result.AsyncState != _socket && (_tc == null || result.AsyncState != _tc.Client)))
             {
                 return;
             }

@@ -2,12 +2,11 @@ namespace AlvaNia.Scene
 {
   using System;
   using System.Collections.Generic;
-  using System.Runtime.CompilerServices;
   using UnityEngine;
 
   public class AStar
   {
-    private const int COST_MAXVALUE = 0xc350;
+    private const int COST_MAXVALUE = 50000;
     private AStarNode _endNode;
     private byte[,] _closeSet;
     private List<AStarNode> _openList = new List<AStarNode>();
@@ -46,21 +45,21 @@ namespace AlvaNia.Scene
       }
       else
       {
-        float num2 = this._openList[0].f;
+        float otherF = this._openList[0].f;
         int index = 0;
         int count = this._openList.Count;
-        if (f <= num2)
+        if (f <= otherF)
         {
           this._openList.Insert(0, node);
         }
         else
         {
-          num2 = this._openList[count - 1].f;
-          if (f > num2)
+          otherF = this._openList[count - 1].f;
+          if (f > otherF)
           {
             this._openList.Insert(count, node);
           }
-          else if (f == num2)
+          else if (f == otherF)
           {
             this._openList.Insert(count - 1, node);
           }
@@ -72,8 +71,8 @@ namespace AlvaNia.Scene
               // which case index keeps growing.
               if (index == count)
               {
-                num2 = this._openList[index].f;
-                if (f > num2)
+                otherF = this._openList[index].f;
+                if (f > otherF)
                 {
                   this._openList.Insert(index + 1, node);
                 }
@@ -83,19 +82,19 @@ namespace AlvaNia.Scene
                 }
                 break;
               }
-              int num3 = index + ((count - index) / 2);
-              num2 = this._openList[num3].f;
-              if (f < num2)
+              int middle = index + ((count - index) / 2);
+              otherF = this._openList[middle].f;
+              if (f < otherF)
               {
-                count = num3;
+                count = middle;
               }
-              else if (f > num2)
+              else if (f > otherF)
               {
-                index = num3 + 1;
+                index = middle + 1;
               }
               else
               {
-                this._openList.Insert(num3, node);
+                this._openList.Insert(middle, node);
                 break;
               }
             }
@@ -106,7 +105,7 @@ namespace AlvaNia.Scene
 
     public static double GetTimeStamp()
     {
-      return ((DateTime.UtcNow - new DateTime(0x7b2, 1, 1, 0, 0, 0, 0)).TotalSeconds * 1000.0);
+      return ((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds * 1000.0);
     }
 
     public void InitGrid(Grid grid)
@@ -173,8 +172,8 @@ namespace AlvaNia.Scene
       // The path runs from the end node back to the start, so iteration goes from the last index
       // down. Each point is kept only when a straight line past it to the next candidate is
       // blocked.
-      int num = path.Count - 1;
-      int index = num;
+      int lastIndex = path.Count - 1;
+      int index = lastIndex;
       GridNode startNode = path[index];
       list.Add(startNode.point);
       for (index -= 2; index >= 0; )
@@ -193,7 +192,7 @@ namespace AlvaNia.Scene
         }
       }
       // A two-node path never enters the loop: its end node is the one waypoint.
-      if (num == 1)
+      if (lastIndex == 1)
       {
         list.Add(path[0].point);
       }
@@ -225,11 +224,11 @@ namespace AlvaNia.Scene
     private List<GridNode> _SearchPath()
     {
       this._ResetCloseSet();
-      int num = 0;
+      int expanded = 0;
       this._openList.Add(this._startNode);
       // Stops after 50000 expansions and returns null, so a huge or unreachable search cannot run
       // forever.
-      for (; (this._openList.Count > 0) && (num < 0xc350); num++)
+      for (; (this._openList.Count > 0) && (expanded < COST_MAXVALUE); expanded++)
       {
         AStarNode bestNode = this._openList[0];
         this._openList.RemoveAt(0);
@@ -243,7 +242,7 @@ namespace AlvaNia.Scene
             GridNode node = this._grid.getNodeBy(bestNode.node.row + NEARBY[sortIndex * 3], bestNode.node.col + NEARBY[(sortIndex * 3) + 1]);
             if (((node != null) && node.walkable) && (this._closeSet[node.col, node.row] == 0))
             {
-              AStarNode node3 = new AStarNode(node);
+              AStarNode nearNode = new AStarNode(node);
               bool isNear = this._grid.balkRound(node.row, node.col, 1);
               
               // Cells next to an obstacle cost an extra 10, which pushes paths away from walls.
@@ -252,13 +251,13 @@ namespace AlvaNia.Scene
               float gCost = NEARBY[(sortIndex * 3) + 2] + bestNode.g + (isNear ? 10 : 0);
               float hCost = (Mathf.Abs(node.row - this._endNode.node.row) + Mathf.Abs(node.col - this._endNode.node.col));
               
-              node3.g = gCost;
-              node3.f = gCost + hCost;
-              node3.parent = bestNode;
-              this._AddNode(node3);
-              // 0x63 marks a cell as open, so it will not be added again. Its cost is never
+              nearNode.g = gCost;
+              nearNode.f = gCost + hCost;
+              nearNode.parent = bestNode;
+              this._AddNode(nearNode);
+              // 99 marks a cell as open, so it will not be added again. Its cost is never
               // lowered later even if a cheaper route shows up.
-              this._closeSet[node.col, node.row] = 0x63;
+              this._closeSet[node.col, node.row] = 99;
             }
           }
         }
@@ -278,8 +277,7 @@ namespace AlvaNia.Scene
     private List<GridNode> _GetPath()
     {
       List<GridNode> list = new List<GridNode>();
-      AStarNode node = _endNode;
-      node = this._endNode.parent;
+      AStarNode node = this._endNode.parent;
       while (node != this._startNode)
       {
         list.Add(node.node);
@@ -318,23 +316,23 @@ namespace AlvaNia.Scene
     {
       float f = node.f;
       int index = 0;
-      int num2 = this._openList.Count;
+      int count = this._openList.Count;
       while (true)
       {
-        int num3 = index + ((num2 - index) / 2);
-        AStarNode node2 = this._openList[num3];
-        float num4 = node2.f;
-        if (f < num4)
+        int middle = index + ((count - index) / 2);
+        AStarNode middleNode = this._openList[middle];
+        float middleF = middleNode.f;
+        if (f < middleF)
         {
-          num2 = num3;
+          count = middle;
         }
-        else if (f > num4)
+        else if (f > middleF)
         {
-          index = num3 + 1;
+          index = middle + 1;
         }
         else
         {
-          for (int i = num3; i < num2; i++)
+          for (int i = middle; i < count; i++)
           {
             if (node == this._openList[i])
             {
@@ -342,7 +340,7 @@ namespace AlvaNia.Scene
               return;
             }
           }
-          for (int j = num3 - 1; j >= 0; j--)
+          for (int j = middle - 1; j >= 0; j--)
           {
             if (node == this._openList[j])
             {

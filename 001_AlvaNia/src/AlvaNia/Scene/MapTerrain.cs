@@ -147,7 +147,7 @@ namespace AlvaNia.Scene {
                 GridNode toNode = _grid.getNode(to.z, to.x);
                 // True only when both points fall in the same walkable grid cell, compared by
                 // reference.
-                return srcNode != null && srcNode.walkable && (object)srcNode == (object)toNode;
+                return srcNode != null && srcNode.walkable && srcNode == toNode;
             } else {
                 return false;
             }

@@ -437,7 +437,7 @@ namespace Core.Utilities
         {
             List<Transform> list = new List<Transform>();
             int count = 0;
-            bool flag = value > 0.5f;
+            bool shadowOn = value > 0.5f;
             list.Add(transform);
             while (count < list.Count)
             {
@@ -459,8 +459,8 @@ namespace Core.Utilities
                         {
                             renderer.sharedMaterial.SetColor("_Color", c);
                         }
-                        renderer.castShadows = flag;
-                        renderer.receiveShadows = flag;
+                        renderer.castShadows = shadowOn;
+                        renderer.receiveShadows = shadowOn;
                     }
                     list.Add(trans);
                 }
