@@ -115,11 +115,11 @@ public class EffectSetting : MonoBehaviour
     void manAniOn()
     {
         // No animation plays when anims is shorter than effectObj.
-        string aninName = anims != null && anims.Length > arrayNo ? anims[arrayNo] : null;
-        if (aninName == null)
+        string animName = anims != null && anims.Length > arrayNo ? anims[arrayNo] : null;
+        if (animName == null)
             return;
         if (!atr)
             return;
-        atr.Play(aninName);
+        atr.Play(animName);
     }
 }

@@ -153,7 +153,7 @@ public class SDKParent : MonoBehaviour
 
 	public virtual void SwitchAccount()
 	{
-		 SDKHelper.instance.OnMessage("onSwitchAccount");
+		 SDKHelper.instance.OnMessage(SDKHelper.MSG_SWITCH_ACCOUNT);
 	}
 
     public virtual bool KeyDown(KeyCode key)

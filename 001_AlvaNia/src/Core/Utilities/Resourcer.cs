@@ -128,12 +128,12 @@ namespace Core.Utilities
                 }
 
                 string key = Path.GetFileName(lpath).ToLower();
-                byte[] big = null;
+                byte[] cachedBytes = null;
 
-                if (!luaBytes.TryGetValue(key, out big))
+                if (!luaBytes.TryGetValue(key, out cachedBytes))
                     Logger.LogError("not found lua:" + key);
 
-                return big;
+                return cachedBytes;
             }
 
             var bytes = Resourcer.GetAsset<TextAsset>(lpath).bytes;
