@@ -132,8 +132,8 @@ public class AssetsBehaviour
         OnDecodeFont();
 
         // Building the load panel (inside OnDecodeFont) comes before the update, so State and
-        // Progerss have a panel to write to.
-        vm.StartUpdate(new System.Action(Complete), new System.Action<int, int>(Progerss), new System.Action<VersionMgr.UpdateState>(State), new System.Action<VersionMgr.ErrorType, string>(Error), useUpdate, new System.Action<bool>(CheckedUpdate), new System.Action(AppUpdate));
+        // Progress have a panel to write to.
+        vm.StartUpdate(new System.Action(Complete), new System.Action<int, int>(Progress), new System.Action<VersionMgr.UpdateState>(State), new System.Action<VersionMgr.ErrorType, string>(Error), useUpdate, new System.Action<bool>(CheckedUpdate), new System.Action(AppUpdate));
         if (_loadPanel != null)
         {
             _loadPanel.CheckAudit();
@@ -166,7 +166,7 @@ public class AssetsBehaviour
         reUpdate = true;
         reCheckCB = cb;
         vm.StartUpdate(new System.Action(Complete),
-                        new System.Action<int, int>(Progerss),
+                        new System.Action<int, int>(Progress),
                         new System.Action<VersionMgr.UpdateState>(State),
                         new System.Action<VersionMgr.ErrorType, string>(Error),
                         true,
@@ -539,7 +539,7 @@ public class AssetsBehaviour
         }
     }
 
-    private void Progerss(int cur, int total)
+    private void Progress(int cur, int total)
     {
         // A zero total would divide by zero in the slider and text below.
         if (total == 0)

@@ -10,7 +10,7 @@ using System.IO;
 /// </summary>
 public class RarCompress
 {
-    Action<int, int> progresAction;
+    Action<int, int> progressAction;
     public int maxSize = 0;
     public long curSize = 0;
     public string curName = null;
@@ -60,7 +60,7 @@ public class RarCompress
         }
         curSize = 0;
         _isStop = false;
-        progresAction = progress;
+        progressAction = progress;
         using (var upk = File.OpenRead(upkfilepath))
         {
             // KeepStreamsOpen leaves closing the file stream to the enclosing using.
@@ -99,7 +99,7 @@ public class RarCompress
                 else
                 {
                 }
-                if (progresAction != null)
+                if (progressAction != null)
                 {
                     if (curSize > maxSize)
                     {
@@ -109,22 +109,22 @@ public class RarCompress
                     {
                         curSize = 0;
                     }
-                    progresAction((int)curSize, maxSize);
+                    progressAction((int)curSize, maxSize);
                 }
                 // Stop clears the progress callback, including the final completion report;
                 // entries are still read until the archive ends.
                 if (_isStop)
                 {
                     curCompressFile = null;
-                    progresAction = null;
+                    progressAction = null;
                 }
             }
-            if (progresAction != null)
+            if (progressAction != null)
             {
-                progresAction(maxSize, maxSize);
+                progressAction(maxSize, maxSize);
             }
             curCompressFile = null;
-            progresAction = null;
+            progressAction = null;
             upkReader.Dispose();
             upkReader = null;
         }
@@ -158,9 +158,9 @@ public class RarCompress
             curSize += (int)e.CompressedBytesRead;
         }
         Logger.Log("???多少？？？" + e.CurrentFilePartCompressedBytesRead + "  ,  " + e.CompressedBytesRead);
-        if (progresAction != null)
+        if (progressAction != null)
         {
-            progresAction((int)e.CompressedBytesRead, this.maxSize);
+            progressAction((int)e.CompressedBytesRead, this.maxSize);
         }
     }
 }
